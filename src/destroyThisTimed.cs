@@ -1,0 +1,20 @@
+using System;
+using Boo.Lang.Runtime;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
+/// <summary>
+/// Destroys this object destroyTime seconds after Start. The default is 5.
+/// </summary>
+[Serializable]
+public class destroyThisTimed : MonoBehaviour
+{
+    public float destroyTime;
+
+    public destroyThisTimed() => destroyTime = 5f;
+
+    public virtual void Start() => Destroy(gameObject, destroyTime);
+
+    public virtual void Update() {}
+    public virtual void Main() {}
+}
