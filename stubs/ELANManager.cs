@@ -1,0 +1,71 @@
+// Stand-in for the ELAN local-notification plug-in (the device's notification scheduler): it keeps
+// the scheduled notifications in a list, with ids that count up from 1; cancel removes one or all.
+// Nothing is shown: Pending lets the host and tests see what is scheduled.
+using System.Collections.Generic;
+
+public class ELANNotification
+{
+    public ELANNotification(int id, string title, string message, int delay)
+    {
+        Id = id;
+        Title = title;
+        Message = message;
+        Delay = delay;
+    }
+
+    public int Id { get; private set; }
+
+    public string Title { get; private set; }
+
+    public string Message { get; private set; }
+
+    /// <summary>
+    /// Seconds from scheduling until the notification is due.
+    /// </summary>
+    public int Delay { get; private set; }
+
+    public override string ToString()
+    {
+        return Id + ": " + Title + " - " + Message + " (in " + Delay + " s)";
+    }
+}
+
+public static class ELANManager
+{
+    private static readonly List<ELANNotification> pending = new List<ELANNotification>();
+    private static int lastId;
+
+    /// <summary>
+    /// Inspection: the scheduled notifications, oldest first.
+    /// </summary>
+    public static IReadOnlyList<ELANNotification> Pending
+    {
+        get { return pending.AsReadOnly(); }
+    }
+
+    /// <summary>
+    /// Stand-in hook: forgets every notification and starts the ids again from 1.
+    /// </summary>
+    public static void Reset()
+    {
+        pending.Clear();
+        lastId = 0;
+    }
+
+    public static int SendNotification(string title, string message, int delay)
+    {
+        lastId++;
+        pending.Add(new ELANNotification(lastId, title, message, delay));
+        return lastId;
+    }
+
+    public static void CancelLocalNotification(int id)
+    {
+        pending.RemoveAll(delegate(ELANNotification notification) { return notification.Id == id; });
+    }
+
+    public static void CancelAllNotifications()
+    {
+        pending.Clear();
+    }
+}
