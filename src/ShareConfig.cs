@@ -1,0 +1,49 @@
+using System;
+using System.Collections.Generic;
+using System.Xml.Serialization;
+
+[Serializable]
+[XmlRoot("ShareConfig")]
+public class ShareConfig
+{
+    /// <summary>
+    /// ShareObject elements sit directly under the root; empty fields fall back to "default".
+    /// </summary>
+    [XmlElement("ShareObject")] public List<ShareObject> objects = new List<ShareObject>();
+
+    /// <summary>
+    /// DTDs are ignored and no resolver is set, so external references in the XML are not fetched.
+    /// </summary>
+    public virtual void Init(string xml)
+    {
+        var xmlSerializer = new XmlSerializer(typeof(ShareConfig));
+        var settings = new System.Xml.XmlReaderSettings
+        {
+            DtdProcessing = System.Xml.DtdProcessing.Ignore,
+            XmlResolver = null
+        };
+        var reader = System.Xml.XmlReader.Create(new System.IO.StringReader(xml), settings);
+        var x = xmlSerializer.Deserialize(reader) as ShareConfig;
+        // Copies every field from the parsed object into this one, keeping this instance.
+        UpdateForType(typeof(ShareConfig), x, this);
+    }
+
+    public virtual string GetXML()
+    {
+        var xmlSerializer = new XmlSerializer(typeof(ShareConfig));
+        var sw = new System.IO.StringWriter();
+        xmlSerializer.Serialize(sw, this);
+
+        return sw.ToString();
+    }
+
+    public virtual void UpdateForType(Type type, ShareConfig source, ShareConfig destination)
+    {
+        var fields = type.GetFields(
+            System.Reflection.BindingFlags.Instance |
+            (System.Reflection.BindingFlags.Public |
+             System.Reflection.BindingFlags.NonPublic));
+        for (var i = 0; i < fields.Length; i++)
+            fields[i].SetValue(destination, fields[i].GetValue(source));
+    }
+}
