@@ -52,9 +52,9 @@ public class PurchaseManager : MonoBehaviour
 			// Product index 0 is the HP potion and 1 is the MP potion. PurchaseSuccess relies on
 			// the same mapping.
 			if(isRed) 
-				IAPManager.Purchase(0,1,PurchaseSuccess,PurchaseFail);
+				IAPManager.Purchase(0,1,new ActionCallable(PurchaseSuccess),new ActionCallable(PurchaseFail));
 			else 
-				IAPManager.Purchase(1,1,PurchaseSuccess,PurchaseFail);
+				IAPManager.Purchase(1,1,new ActionCallable(PurchaseSuccess),new ActionCallable(PurchaseFail));
 		}
 
 		if(sender.name=="Image Button_No"){

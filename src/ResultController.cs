@@ -232,7 +232,7 @@ public class ResultController : MonoBehaviour
 			this.labelStatusSocial.gameObject.SetActive(true);
 			this.labelStatusSocial.text="Connecting...";
 			this.panelBlock.SetActive(true);
-			ShareManager.PostRecommend(ShareComplete);
+			ShareManager.PostRecommend(new ActionCallable(ShareComplete));
 		}
 	}
 	

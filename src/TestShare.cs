@@ -24,7 +24,7 @@ public class TestShare : MonoBehaviour
         if (GUILayout.Button(@"Connect")) {
             // The returned bool only says whether the connect attempt started; the real outcome
             // comes later through SucceededHandler or FailedHandler.
-            if (SocialManager.Connect(SucceededHandler, FailedHandler)) {
+            if (SocialManager.Connect(new ActionCallable(SucceededHandler), new ActionCallable(FailedHandler))) {
                 debugMsg = @"Did connect";
             } else {
                 debugMsg = @"Didn't connect";
@@ -39,13 +39,13 @@ public class TestShare : MonoBehaviour
             int score = 100;
             // Both score and recommend sharing report through DialogHandler, so the log cannot
             // tell which dialog finished.
-            ShareManager.PostScore(score, DialogHandler);
+            ShareManager.PostScore(score, new ActionCallable(DialogHandler));
         }
         if (GUILayout.Button(@"Share recommend")) {
-            ShareManager.PostRecommend(DialogHandler);
+            ShareManager.PostRecommend(new ActionCallable(DialogHandler));
         }
         if (GUILayout.Button(@"Invite")) {
-            ShareManager.Invite(InviteHandler);
+            ShareManager.Invite(new ActionCallable(InviteHandler));
         }
         // Connect status shows on screen, but share and invite results go only to the log.
         GUILayout.Label(debugMsg);

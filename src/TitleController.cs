@@ -194,13 +194,13 @@ public class TitleController : MonoBehaviour
 	{
 		print("Share");
 		// The callback is empty; nothing on this screen waits for sharing to finish.
-		ShareManager.PostRecommend(()=>{DoNothing();});
+		ShareManager.PostRecommend(new ActionCallable(()=>{DoNothing();}));
 	}
 	
 	public virtual void Invite()
 	{
 		print("Invite");
-		ShareManager.Invite(()=>{DoNothing();});
+		ShareManager.Invite(new ActionCallable(()=>{DoNothing();}));
 	}
 	
 	public virtual void Like()
