@@ -10,7 +10,7 @@ public class Leaderboard : MonoBehaviour
         [HideInInspector] public List<string> scores = new List<string>();
         [HideInInspector] public List<string> names = new List<string>();
 
-		private string webURL = "https://cloud.example/api/leaderboard";
+		public string webURL = "https://cloud.example/api/leaderboard";
 
         /// <summary>
         /// Clears the previous lists, posts the limit and optional friend ids, and fills parallel
