@@ -69,6 +69,8 @@ public class ShareManager : MonoBehaviour
 
     public static void ReportScore(int score)
     {
+        Leaderboard leaderboard = (Leaderboard)instance.GetComponent(typeof(Leaderboard));
+        instance.StartCoroutine(leaderboard.SubmitScore(SocialManager.meId, SocialManager.meName, score));
     }
 
     public static void PostAchievement(string id, float percent)
@@ -231,19 +233,18 @@ public class ShareManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Here a non-null error reports true and success reports false, so callers receive the inverse
-    /// of the outcome.
+    /// A non-null error reports false and success reports true.
     /// </summary>
     private void DialogHandler(string error, object result)
     {
         if (error != null)
         {
-            dialogCallback.Call(new object[] { true });
+            dialogCallback.Call(new object[] { false });
             Debug.LogError(error);
             return;
         }
 
-        dialogCallback.Call(new object[] { false });
+        dialogCallback.Call(new object[] { true });
         Utils.logObject(result);
     }
 
@@ -253,24 +254,5 @@ public class ShareManager : MonoBehaviour
 
     public virtual void Main()
     {
-    }
-
-    /// <summary>
-    /// Wraps a parameterless Action as an ICallable and ignores any arguments passed to Call.
-    /// </summary>
-    private sealed class ActionCallable : ICallable
-    {
-        private readonly Action action;
-
-        public ActionCallable(Action action)
-        {
-            this.action = action;
-        }
-
-        public object Call(object[] args)
-        {
-            action();
-            return null;
-        }
     }
 }
