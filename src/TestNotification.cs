@@ -50,9 +50,8 @@ public class TestNotification : MonoBehaviour
         if (succeeded) {
             debugMsg = @"Send gift succeeded";
         } else if (delay > 0) {
-            // A positive delay means the gift was refused for timing rather than failing outright;
-            // no space is added before "seconds".
-            debugMsg = @"You need to wait for " + delay + @"seconds";
+            // A positive delay means the gift was refused for timing rather than failing outright.
+            debugMsg = @"You need to wait for " + delay + @" seconds";
         } else {
             debugMsg = @"Send gift failed";
         }

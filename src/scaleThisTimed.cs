@@ -4,7 +4,8 @@ using UnityEngine;
 using Object = UnityEngine.Object;
 
 /// <summary>
-/// All timing fields default to zero. Update does nothing per frame.
+/// Waits delayBeforeBegin, grows to scale over scaleUpTime, stays scaled for remainScaled, then
+/// shrinks to nothing over scaleDownTime. All timing fields default to zero.
 /// </summary>
 [Serializable]
 public class scaleThisTimed : MonoBehaviour
@@ -14,8 +15,25 @@ public class scaleThisTimed : MonoBehaviour
     public float scaleUpTime;
     public float remainScaled;
     public float scaleDownTime;
+    private float timer;
 
     public scaleThisTimed() {}
-    public virtual void Update() {}
+
+    public virtual void Update()
+    {
+        timer += Time.deltaTime;
+        var t = timer - delayBeforeBegin;
+        if (t < 0f)
+            return;
+
+        var size = scale;
+        if (t < scaleUpTime)
+            size = Mathf.Lerp(0f, scale, t / scaleUpTime);
+        else if (t > scaleUpTime + remainScaled)
+            size = scaleDownTime > 0f ? Mathf.Lerp(scale, 0f, (t - scaleUpTime - remainScaled) / scaleDownTime) : 0f;
+
+        transform.localScale = new Vector3(size, size, size);
+    }
+
     public virtual void Main() {}
 }
