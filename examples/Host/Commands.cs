@@ -181,6 +181,8 @@ namespace Host
                     lines.Add("  " + go.name + ": " + label.text + state);
                 else if (sprite != null && !string.IsNullOrEmpty(sprite.spriteName))
                     lines.Add("  " + go.name + " [" + sprite.spriteName + "]" + state);
+                else if (go.GetComponent<UIButtonMessage>() != null)
+                    lines.Add("  " + go.name + " (button)" + state);
             }
             foreach (string text in GUILayout.Labels)
                 lines.Add("  gui: " + text);
