@@ -32,7 +32,7 @@ public class ELANNotification
 
 public static class ELANManager
 {
-    private static readonly List<ELANNotification> pending = new List<ELANNotification>();
+    private static List<ELANNotification> pending = new List<ELANNotification>();
     private static int lastId;
 
     /// <summary>
@@ -43,14 +43,6 @@ public static class ELANManager
         get { return pending.AsReadOnly(); }
     }
 
-    /// <summary>
-    /// Stand-in hook: forgets every notification and starts the ids again from 1.
-    /// </summary>
-    public static void Reset()
-    {
-        pending.Clear();
-        lastId = 0;
-    }
 
     public static int SendNotification(string title, string message, int delay)
     {

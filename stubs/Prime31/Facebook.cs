@@ -138,8 +138,8 @@ namespace Prime31
         private static bool canPublish;
         private static int lastPostId;
         private static int lastRequestId;
-        private static readonly List<string> posts = new List<string>();
-        private static readonly List<string> requests = new List<string>();
+        private static List<string> posts = new List<string>();
+        private static List<string> requests = new List<string>();
 
         /// <summary>
         /// Inspection: the text of every wall post, from the feed dialog or a direct post, oldest first.
@@ -165,22 +165,6 @@ namespace Prime31
             get { return canPublish; }
         }
 
-        /// <summary>
-        /// Stand-in hook: closes the session and restores the default user, friends and counters.
-        /// </summary>
-        public static void Reset()
-        {
-            UserId = "1000001";
-            UserName = "Player One";
-            Friends = DefaultFriends();
-            RefuseLogin = false;
-            sessionOpen = false;
-            canPublish = false;
-            lastPostId = 0;
-            lastRequestId = 0;
-            posts.Clear();
-            requests.Clear();
-        }
 
         private static List<KeyValuePair<string, string>> DefaultFriends()
         {
@@ -350,7 +334,7 @@ namespace Prime31
 
     public class Facebook
     {
-        private static readonly Facebook single = new Facebook();
+        private static Facebook single = new Facebook();
 
         private Facebook()
         {

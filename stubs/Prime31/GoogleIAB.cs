@@ -126,18 +126,9 @@ public static class GoogleIAB
     /// </summary>
     public static bool PurchasesPay;
 
-    private static readonly Dictionary<string, GooglePurchase> owned = new Dictionary<string, GooglePurchase>();
+    private static Dictionary<string, GooglePurchase> owned = new Dictionary<string, GooglePurchase>();
     private static int lastOrder;
 
-    /// <summary>
-    /// Stand-in hook: forgets owned products and goes back to unpaid.
-    /// </summary>
-    public static void Reset()
-    {
-        PurchasesPay = false;
-        owned.Clear();
-        lastOrder = 0;
-    }
 
     public static void init(string publicKey)
     {
