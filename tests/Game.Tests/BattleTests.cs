@@ -13,36 +13,9 @@ namespace Game.Tests
     {
         private GameController game;
 
-        /// <summary>
-        /// Opens the stage's battle on a saved profile with these skills and clicks through the
-        /// intro dialog until the skills are ready.
-        /// </summary>
-        private void StartBattle(int stage, string skills = "0", params int[] cleared)
-        {
-            Boot(p =>
-            {
-                p.IsNewProfile = 1;
-                p.Skills = skills;
-                foreach (int id in cleared)
-                    p.stageProgressList.Add(new StageProgress { ID = id, Part = id / 3, Progress = 1 });
-            });
-            CurrentStageInfo.SettingStage(stage % 3, DataManager.stage.stageList[stage]);
-            Run("load GamePlay", "wait 1.3", "tap PanelDialog", "wait 1.1", "tap PanelDialog", "wait 3.5");
-            game = Find<GameController>("Controller");
-        }
-
         private Player Player
         {
             get { return Find<Player>("Controller"); }
-        }
-
-        /// <summary>
-        /// Uses the skill (by its button's place in the grid) on an enemy slot, or on the player
-        /// for null.
-        /// </summary>
-        private void Use(int skill, Enemy enemy)
-        {
-            Run("tap skill-" + skill.ToString("00"), "tap " + (enemy == null ? "AvatarPlayer" : enemy.button.name), "wait 0.1");
         }
 
         /// <summary>
@@ -80,7 +53,7 @@ namespace Game.Tests
         [Fact]
         public void SpentMagicStartsTheEnemyTurnAndTheLastRoundIsAnnounced()
         {
-            StartBattle(4);
+            game = StartBattle(4);
             Assert.Equal("Bat", game.enemies[1].entityName);
             game.enemies[0].hp = 50;
             Player.hp = 40;
@@ -120,7 +93,7 @@ namespace Game.Tests
         [Fact]
         public void PauseFreezesTimeAndRestartAsksFirst()
         {
-            StartBattle(0);
+            game = StartBattle(0);
             Run("tap PauseButton", "wait 0.6");
             Assert.Equal(0f, Time.timeScale);
             Assert.Equal("1 - 1", Find<UILabel>("LabelStage").text);

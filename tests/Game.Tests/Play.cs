@@ -87,27 +87,63 @@ namespace Game.Tests
         protected void Boot(Action<PlayerProfile> profile = null)
         {
             if (profile != null)
-            {
-                PlayerProfile player = new PlayerProfile();
-                player.Init(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "Template", "playerprofile.xml")));
-                profile(player);
-                Directory.CreateDirectory(Path.Combine(dir, "Data"));
-                File.WriteAllText(Path.Combine(dir, "Data", "playerprofile.xml"), player.GetXML());
-            }
+                WriteProfile(profile);
             Commands.Start(dir);
         }
 
         /// <summary>
-        /// A saved profile that has seen the story, with stages cleared (Progress 1) as given.
+        /// Saves the template profile with these changes as the player's profile.
         /// </summary>
-        protected void BootSaved(params int[] cleared)
+        protected void WriteProfile(Action<PlayerProfile> profile)
         {
-            Boot(p =>
+            PlayerProfile player = new PlayerProfile();
+            player.Init(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "Template", "playerprofile.xml")));
+            profile(player);
+            Directory.CreateDirectory(Path.Combine(dir, "Data"));
+            File.WriteAllText(Path.Combine(dir, "Data", "playerprofile.xml"), player.GetXML());
+        }
+
+        /// <summary>
+        /// A profile that has seen the story, with these stages cleared (Progress 1).
+        /// </summary>
+        protected static Action<PlayerProfile> Saved(params int[] cleared)
+        {
+            return p =>
             {
                 p.IsNewProfile = 1;
                 foreach (int id in cleared)
                     p.stageProgressList.Add(new StageProgress { ID = id, Part = id / 3, Progress = 1 });
+            };
+        }
+
+        protected void BootSaved(params int[] cleared)
+        {
+            Boot(Saved(cleared));
+        }
+
+        /// <summary>
+        /// Opens the stage's battle on a saved profile with these skills and clicks through the
+        /// intro dialog until the skills are ready.
+        /// </summary>
+        protected GameController StartBattle(int stage, string skills = "0")
+        {
+            Boot(p =>
+            {
+                p.IsNewProfile = 1;
+                p.Skills = skills;
             });
+            CurrentStageInfo.SettingStage(stage % 3, DataManager.stage.stageList[stage]);
+            Run("load GamePlay", "wait 1.3", "tap PanelDialog", "wait 1.1", "tap PanelDialog", "wait 3.5");
+            return Find<GameController>("Controller");
+        }
+
+        /// <summary>
+        /// Uses the skill (by its button's place in the grid) on an enemy, or on the player for
+        /// null.
+        /// </summary>
+        protected void Use(int skill, Enemy enemy)
+        {
+            Run("tap skill-" + skill.ToString("00"), "tap " + (enemy == null ? "AvatarPlayer" : enemy.button.name), "wait 0.1");
         }
 
         protected void Run(params string[] lines)
