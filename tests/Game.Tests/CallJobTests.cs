@@ -110,6 +110,23 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TitleReportsTheMoneyAsTheSignedInPlayersScore()
+        {
+            Boot(p =>
+            {
+                p.IsNewProfile = 1;
+                p.Money = 4321;
+            });
+            FacebookAndroid.UserId = "title-" + dir.GetHashCode();
+            SocialManager.Connect(new ActionCallable(() => { }), null);
+            SocialManager.GetMeAndFriends(new ActionCallable(() => { }));
+            Engine.Run(0.2f);
+            Run("load Title", "wait 0.2");
+            Assert.Equal(4321, Commands.Server.Scores[FacebookAndroid.UserId].Value);
+            Assert.Equal("Player One", Commands.Server.Scores[FacebookAndroid.UserId].Name);
+        }
+
+        [Fact]
         public void LeaderboardSubmitsAndGetsScores()
         {
             BootSaved();

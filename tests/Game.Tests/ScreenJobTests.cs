@@ -166,6 +166,9 @@ namespace Game.Tests
             Run("load TestNotification", "wait 0.1", "gui Schedule type1", "gui Schedule type2", "gui Cancel type1");
             Assert.Contains("Cancel type1", GUILayout.Labels);
             Assert.Equal("Title2", Assert.Single(ELANManager.Pending).Title);
+            Find<TestNotification>("TestNotification").SendGiftHandler(false, 5);
+            Run("wait 0.1");
+            Assert.Contains("You need to wait for 5 seconds", GUILayout.Labels);
         }
 
         [Fact]
@@ -184,6 +187,19 @@ namespace Game.Tests
             Assert.Equal("1", Find<GUIText>("writeThis").text);
             Run("wait 3");
             Assert.Null(GameObject.Find("EffectRise(Clone)"));
+
+            scaleThisTimed grow = new GameObject("Grow").AddComponent<scaleThisTimed>();
+            grow.scale = 2f;
+            grow.delayBeforeBegin = 0.5f;
+            grow.scaleUpTime = 1f;
+            grow.remainScaled = 1f;
+            grow.scaleDownTime = 1f;
+            Run("wait 1");
+            Assert.InRange(grow.transform.localScale.x, 0.9f, 1.1f);
+            Run("wait 1");
+            Assert.Equal(2f, grow.transform.localScale.y);
+            Run("wait 2");
+            Assert.Equal(0f, grow.transform.localScale.z);
         }
 
         [Fact]
