@@ -5,29 +5,14 @@ using System.Collections.Generic;
 
 public class ELANNotification
 {
-    public ELANNotification(int id, string title, string message, int delay)
-    {
-        Id = id;
-        Title = title;
-        Message = message;
-        Delay = delay;
-    }
-
-    public int Id { get; private set; }
-
-    public string Title { get; private set; }
-
-    public string Message { get; private set; }
+    public int Id;
+    public string Title;
+    public string Message;
 
     /// <summary>
     /// Seconds from scheduling until the notification is due.
     /// </summary>
-    public int Delay { get; private set; }
-
-    public override string ToString()
-    {
-        return Id + ": " + Title + " - " + Message + " (in " + Delay + " s)";
-    }
+    public int Delay;
 }
 
 public static class ELANManager
@@ -36,24 +21,23 @@ public static class ELANManager
     private static int lastId;
 
     /// <summary>
-    /// Inspection: the scheduled notifications, oldest first.
+    /// The scheduled notifications, oldest first.
     /// </summary>
     public static IReadOnlyList<ELANNotification> Pending
     {
         get { return pending.AsReadOnly(); }
     }
 
-
     public static int SendNotification(string title, string message, int delay)
     {
         lastId++;
-        pending.Add(new ELANNotification(lastId, title, message, delay));
+        pending.Add(new ELANNotification { Id = lastId, Title = title, Message = message, Delay = delay });
         return lastId;
     }
 
     public static void CancelLocalNotification(int id)
     {
-        pending.RemoveAll(delegate(ELANNotification notification) { return notification.Id == id; });
+        pending.RemoveAll(notification => notification.Id == id);
     }
 
     public static void CancelAllNotifications()

@@ -5,7 +5,7 @@ using UnityEngine;
 public class UIButton : MonoBehaviour
 {
     /// <summary>
-    /// The object whose UISprite shows the button; the button's own object when not set.
+    /// The object whose UISprite shows the button (the button's own object when not set).
     /// </summary>
     public GameObject tweenTarget;
 
@@ -13,12 +13,6 @@ public class UIButton : MonoBehaviour
     public string hoverSprite;
 
     private string normalSpriteValue;
-
-    private void Awake()
-    {
-        if (!tweenTarget)
-            tweenTarget = gameObject;
-    }
 
     /// <summary>
     /// Setting it also shows it on the target's sprite.

@@ -1,7 +1,10 @@
 // Stand-in for the NGUI UI plug-in: layout helpers. UIGrid lays its children out in a row,
 // UIScrollView moves its children, NGUITools.AddChild instantiates a prefab under a parent.
+using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
+using Object = UnityEngine.Object;
 
 /// <summary>
 /// Lays the children out in a row, child i at x = i * cellWidth (y = 0, z kept), in name order
@@ -17,7 +20,6 @@ public class UIGrid : MonoBehaviour
     }
 
     public float cellWidth = 100f;
-    public float cellHeight = 100f;
 
     private Sorting sortingValue = Sorting.None;
     private bool repositionNow;
@@ -43,26 +45,9 @@ public class UIGrid : MonoBehaviour
         repositionNow = false;
         List<Transform> ordered = new List<Transform>(transform.children);
         if (sortingValue == Sorting.Alphabetic)
-        {
-            List<Transform> current = new List<Transform>(ordered);
-            ordered.Sort(delegate(Transform a, Transform b)
-            {
-                int byName = string.CompareOrdinal(a.name, b.name);
-                return byName != 0 ? byName : current.IndexOf(a).CompareTo(current.IndexOf(b));
-            });
-            // Re-attaching each child in order moves it to the end of the children list, so the
-            // list ends up in the grid's order; the local positions are set below.
-            foreach (Transform child in ordered)
-            {
-                child.SetParent(null);
-                child.SetParent(transform);
-            }
-        }
+            ordered = ordered.OrderBy(child => child.name, StringComparer.Ordinal).ToList();
         for (int i = 0; i < ordered.Count; i++)
-        {
-            Transform child = ordered[i];
-            child.localPosition = new Vector3(i * cellWidth, 0f, child.localPosition.z);
-        }
+            ordered[i].localPosition = new Vector3(i * cellWidth, 0f, ordered[i].localPosition.z);
     }
 }
 

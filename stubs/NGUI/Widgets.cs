@@ -4,92 +4,38 @@ using UnityEngine;
 
 public class UIWidget : MonoBehaviour
 {
-    private Color colorValue = Color.white;
-    private int depthValue;
-    private int widthValue = 100;
-    private int heightValue = 100;
-
-    public Color color
-    {
-        get { return colorValue; }
-        set { colorValue = value; }
-    }
+    public Color color = Color.white;
+    public int depth;
+    public int width = 100;
+    public int height = 100;
 
     /// <summary>
     /// The colour's alpha.
     /// </summary>
     public float alpha
     {
-        get { return colorValue.a; }
-        set { colorValue.a = value; }
-    }
-
-    public int depth
-    {
-        get { return depthValue; }
-        set { depthValue = value; }
-    }
-
-    public int width
-    {
-        get { return widthValue; }
-        set { widthValue = value; }
-    }
-
-    public int height
-    {
-        get { return heightValue; }
-        set { heightValue = value; }
+        get { return color.a; }
+        set { color.a = value; }
     }
 }
 
 public class UILabel : UIWidget
 {
-    private string textValue = "";
-
-    public string text
-    {
-        get { return textValue; }
-        set { textValue = value; }
-    }
+    public string text = "";
 }
 
 public class UISprite : UIWidget
 {
-    private string spriteNameValue;
-
-    public string spriteName
-    {
-        get { return spriteNameValue; }
-        set { spriteNameValue = value; }
-    }
+    public string spriteName;
 }
 
 public class UITexture : UIWidget
 {
-    private Texture mainTextureValue;
-
-    public Texture mainTexture
-    {
-        get { return mainTextureValue; }
-        set { mainTextureValue = value; }
-    }
+    public Texture mainTexture;
 }
 
 public class UIPanel : MonoBehaviour
 {
-    private int depthValue;
-    private float alphaValue = 1f;
-
-    public int depth
-    {
-        get { return depthValue; }
-        set { depthValue = value; }
-    }
-
-    public float alpha
-    {
-        get { return alphaValue; }
-        set { alphaValue = value; }
-    }
+    public int depth;
+    public float alpha = 1f;
 }
