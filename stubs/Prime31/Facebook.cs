@@ -220,10 +220,16 @@ namespace Prime31
         {
             IDictionary dictionary = obj as IDictionary;
             if (dictionary != null)
-                return "{ " + string.Join(", ", dictionary.Keys.Cast<object>().Select(key => Dump(key) + ": " + Dump(dictionary[key]))) + " }";
+                return "{" + Items(dictionary.Keys.Cast<object>().Select(key => Dump(key) + ": " + Dump(dictionary[key]))) + "}";
             if (obj is IEnumerable && !(obj is string))
-                return "[ " + string.Join(", ", ((IEnumerable)obj).Cast<object>().Select(Dump)) + " ]";
+                return "[" + Items(((IEnumerable)obj).Cast<object>().Select(Dump)) + "]";
             return obj == null ? "null" : obj.ToString();
+        }
+
+        private static string Items(IEnumerable<string> items)
+        {
+            string joined = string.Join(", ", items);
+            return joined.Length == 0 ? "" : " " + joined + " ";
         }
     }
 }
