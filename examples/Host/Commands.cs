@@ -130,11 +130,12 @@ namespace Host
                 Engine.Output("no active object: " + name);
                 return;
             }
+            GameObject named = argument == null ? null : GameObject.Find(argument);
             object value = argument;
             int number;
             bool flag;
-            if (argument != null && GameObject.Find(argument) != null)
-                value = GameObject.Find(argument);
+            if (named != null)
+                value = named;
             else if (int.TryParse(argument, out number))
                 value = number;
             else if (bool.TryParse(argument, out flag))
