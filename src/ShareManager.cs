@@ -69,6 +69,7 @@ public class ShareManager : MonoBehaviour
 
     public static void ReportScore(int score)
     {
+        if (SocialManager.meId == null) return;
         Leaderboard leaderboard = (Leaderboard)instance.GetComponent(typeof(Leaderboard));
         instance.StartCoroutine(leaderboard.SubmitScore(SocialManager.meId, SocialManager.meName, score));
     }

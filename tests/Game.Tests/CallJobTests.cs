@@ -117,6 +117,9 @@ namespace Game.Tests
                 p.IsNewProfile = 1;
                 p.Money = 4321;
             });
+            Run("load Title", "wait 0.2");
+            Assert.False(Commands.Server.Scores.ContainsKey(""));
+
             FacebookAndroid.UserId = "title-" + dir.GetHashCode();
             SocialManager.Connect(new ActionCallable(() => { }), null);
             SocialManager.GetMeAndFriends(new ActionCallable(() => { }));
