@@ -11,6 +11,7 @@ public class ActionController : MonoBehaviour {
 	FxController effect;	
     AudioController sfx;
 	bool onEnemyTurn;  
+	bool onEnd;
     int cntSkill;
 	bool onSkillID12;
 	
@@ -219,7 +220,7 @@ public class ActionController : MonoBehaviour {
 
 	public void Update() {
 		
-       // This runs every frame, so game.End() is started again on every frame the battle stays
+       // This runs every frame; onEnd keeps game.End() from starting again once the battle is
        // decided.
        if (GetAliveEnemy() > 0) {
             // This checks for exactly zero, so a skill cost that drives mp below zero never starts
@@ -238,13 +239,15 @@ public class ActionController : MonoBehaviour {
 			
 			// Defeat is only checked while an enemy is alive; if the last enemy dies in the same
 			// frame that hp reaches zero, the else branch records a win.
-			if(player.hp <= 0) {
+			if(player.hp <= 0 && !onEnd) {
+				onEnd = true;
 				ResultController.isWin = false;
            		StartCoroutine(game.End());			
 			}
 			
         }
-        else {
+        else if (!onEnd) {
+			onEnd = true;
 			ResultController.isWin = true;
             StartCoroutine(game.End());            
         }

@@ -65,11 +65,13 @@ public class MenuController : MonoBehaviour
 			stageLabel=GameObject.Find("LabelStage").GetComponent(typeof(UILabel)) as UILabel;
 			stageLabel.text=(CurrentStageInfo.currentStageInfo.Part+1)+" - "+(CurrentStageInfo.currentStage+1);
 			
-			// Freezing is delayed so the pause panel can animate in first.
-			StartCoroutine(DelayBeforeAnimation());
+			// Freezing is delayed so the pause panel can animate in first; started by name so that
+			// resume and no can stop it.
+			StartCoroutine("DelayBeforeAnimation");
 		}
 
 		if(sender.name=="Image Button_Resume"){
+			StopCoroutine("DelayBeforeAnimation");
 			Time.timeScale=1;
 			sfx.PlaySound("tapbutton");
 			panelPause.SetActive(false);
@@ -124,6 +126,7 @@ public class MenuController : MonoBehaviour
 			panelConfirm.SetActive(false);
 			panelPause.SetActive(false);
 			black.CloseFade();
+			StopCoroutine("DelayBeforeAnimation");
 			Time.timeScale=1;
 		}
 

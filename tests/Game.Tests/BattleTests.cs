@@ -19,11 +19,11 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// Spark at the first living enemy until the battle ends, waiting out enemy turns.
+        /// Spark at the first living enemy until the last one dies, waiting out enemy turns.
         /// </summary>
         private void FightToTheEnd()
         {
-            for (int i = 0; i < 200 && Scene == "GamePlay"; i++)
+            for (int i = 0; i < 200 && game.enemies.Any(e => e.alive); i++)
             {
                 Enemy target = game.enemies.FirstOrDefault(e => e.alive);
                 if (target != null && Commands.Tap("skill-00"))
@@ -46,6 +46,10 @@ namespace Game.Tests
             Run("tap PanelDialog", "wait 3.5");
             Assert.Equal("Clear stage in 3 rounds.", game.bonusRoundLB.text);
             FightToTheEnd();
+            // The side panel has slid off once; an end started again each frame restarts its slide.
+            Run("wait 1.75");
+            Assert.Equal(new Vector3(1000f, 1000f, 0f), GameObject.Find("PanelRight").transform.localPosition);
+            Run("wait 0.5");
             Assert.Equal("Result", Scene);
             Assert.True(ResultController.isWin);
         }
@@ -100,6 +104,10 @@ namespace Game.Tests
             Run("tap Image Button_Restart");
             Assert.Equal("RESTART ?", Find<UILabel>("LabelTopic").text);
             Run("tap Image Button_no");
+            Assert.Equal(1f, Time.timeScale);
+            Run("tap PauseButton", "tap Image Button_Resume", "wait 0.6");
+            Assert.Equal(1f, Time.timeScale);
+            Run("tap PauseButton", "tap Image Button_Restart", "tap Image Button_no", "wait 0.6");
             Assert.Equal(1f, Time.timeScale);
             Run("tap PauseButton", "wait 0.6", "tap Image Button_Menu", "tap Image Button_yes");
             Assert.Equal("MainMenu", Scene);
