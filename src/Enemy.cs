@@ -451,6 +451,8 @@ public class Enemy : MonoBehaviour
             yield return new WaitForSeconds(0.8f);
             TweenPosition.Begin(gameObject, 0.3f, new Vector3(-25, transform.localPosition.y, 0));
             randomDamage = Mathf.RoundToInt(Random.Range(damageMin * 1.0f, damageMax * 1.0f));
+            if (needSetBackToDamage)
+                randomDamage = 0;
             // Ice damage is reduced by this monster's own hp. Example: a roll of 8 with hp 5 deals
             // 3, and with hp 8 or more it deals nothing.
             int actualDamage = randomDamage - hp;

@@ -126,8 +126,9 @@ public class SkillPlayerController : MonoBehaviour
 			{
 				labelSkillCost.gameObject.SetActive(true);
 				
-				// The buy control appears only when the player can afford the cost.
-				if( upgradeCost <= DataManager.player.Money )
+				// The buy control appears only for a skill on sale (cost not -1) that the player
+				// can afford.
+				if( upgradeCost != -1 && upgradeCost <= DataManager.player.Money )
 					goUpgradeCost.SetActive(true);
 				else
 					goUpgradeCost.SetActive(false);

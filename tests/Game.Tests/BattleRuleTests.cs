@@ -74,6 +74,10 @@ namespace Game.Tests
             Engine.Run(1.5f);
             Assert.Equal(10, player.hp);
             witch.hp = 1;
+            witch.SetDamageZero();
+            witch.StartCoroutine(witch.Attack());
+            Engine.Run(1.5f);
+            Assert.Equal(10, player.hp);
             witch.StartCoroutine(witch.Attack());
             Engine.Run(1.5f);
             Assert.InRange(player.hp, 1, 3);
@@ -168,6 +172,9 @@ namespace Game.Tests
             Assert.Null(GameObject.Find("Image Button_UpSkill"));
             Assert.Equal("$ 200", Find<UILabel>("labelSkillCost").text);
             Run("tap Image Skill5");
+            Assert.Null(GameObject.Find("Image Button_UpSkill"));
+            DataManager.playerSkill.playerSkillList[3].UpgradeCost = -1;
+            Run("tap Image Skill3");
             Assert.Null(GameObject.Find("Image Button_UpSkill"));
         }
 
