@@ -122,7 +122,7 @@ public class DataManager : MonoBehaviour {
 		yield return w;
 		string xml = null;
 		System.Collections.IDictionary result = MiniJSONDecode.Json.Deserialize(w.text) as System.Collections.IDictionary;
-		if("succeeded".Equals(result["status"])) {
+		if(result != null && "succeeded".Equals(result["status"])) {
 			if(System.Convert.ToInt64(result["num_rows"]) == 0) {
 				LoadFromLocal();
 			} else {
@@ -148,7 +148,7 @@ public class DataManager : MonoBehaviour {
 		WWW w = new WWW(app.serverURL+"/storage/save", form);
 		yield return w;
 		System.Collections.IDictionary result = MiniJSONDecode.Json.Deserialize(w.text) as System.Collections.IDictionary;
-		if("succeeded".Equals(result["status"])) {
+		if(result != null && "succeeded".Equals(result["status"])) {
 		}
 		if(callback != null)
 			callback.Call(new object[0]);

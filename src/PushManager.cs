@@ -67,6 +67,7 @@ public class PushManager : MonoBehaviour {
 		WWW www = new WWW(url, form);
 		yield return www;
 		IDictionary result = (MiniJSONDecode.Json.Deserialize(www.text)  as IDictionary);
+		if (result == null) yield break;
 		Debug.Log(result["status"]);
 		if ("succeeded".Equals(result["status"])) {
 			PlayerPrefs.SetInt("PushRegistered", 1);

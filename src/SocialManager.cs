@@ -120,7 +120,10 @@ public class SocialManager : MonoBehaviour
         
         instance.callBackSucceeded = succeeded;
         instance.callBackFailed = failed;
-        // These handlers unsubscribe themselves, so each Connect adds exactly one pending pair.
+        // These handlers unsubscribe themselves, and a pair still pending from an earlier Connect
+        // is taken off first, so only one pair is ever pending.
+        FacebookManager.sessionOpenedEvent -= instance.LoggedInSucceeded;
+        FacebookManager.loginFailedEvent -= instance.LoggedInFailed;
         FacebookManager.sessionOpenedEvent += instance.LoggedInSucceeded;
         FacebookManager.loginFailedEvent += instance.LoggedInFailed;
         FacebookAndroid.loginWithReadPermissions(instance.READ_PERMISSION);
@@ -199,7 +202,7 @@ public class SocialManager : MonoBehaviour
         dictionary.Add("caption", instance.CAPTION);
         dictionary.Add("description", instance.message);
         FacebookAndroid.showDialog("feed", dictionary);
-        return false;
+        return true;
     }
 
     public static bool SendRequest(string receiverId, string message, ICallable callback)
@@ -224,7 +227,7 @@ public class SocialManager : MonoBehaviour
         FacebookManager.dialogCompletedWithUrlEvent += instance.requestCompletedEvent;
         FacebookManager.dialogFailedEvent += instance.requestFailedEvent;
         FacebookAndroid.showDialog("apprequests", dictionary);
-        return false;
+        return true;
     }
 
     private void PostToWall()
@@ -265,7 +268,7 @@ public class SocialManager : MonoBehaviour
     }
 
     /// <summary>
-    /// The error argument is not checked; data is parsed as JSON and must hold a "data" list.
+    /// On an error, or when data holds no "data" list, the friend lists stay empty.
     /// </summary>
     private void FriendsHandler(string error, object data)
     {
@@ -273,9 +276,9 @@ public class SocialManager : MonoBehaviour
         friendNames.Clear();
         // Both lists are cleared and refilled in step, so friendIds[i] and friendNames[i] describe
         // the same friend.
-        IDictionary dictionary = Json.Deserialize(data.ToString()) as IDictionary;
-        IList list = dictionary["data"] as IList;
-        IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(list);
+        IDictionary dictionary = error == null ? Json.Deserialize(data.ToString()) as IDictionary : null;
+        IList list = dictionary != null ? dictionary["data"] as IList : null;
+        IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(list ?? new ArrayList());
         IDictionary fDict;
         while (enumerator.MoveNext())
         {

@@ -49,6 +49,13 @@ namespace Game.Tests
             Await("DataManager", DataManager.ResetCloudData(new ActionCallable(() => called = true)));
             Assert.True(called);
             Assert.Contains("<Money>5</Money>", Commands.Server.Storage[DataManager.fbId]);
+
+            // No server answers: the load keeps the profile and still calls back.
+            DataManager.app.serverURL = "http://127.0.0.1:1";
+            called = false;
+            Await("DataManager", DataManager.LoadFromCloud(new ActionCallable(() => called = true)));
+            Assert.True(called);
+            Assert.Equal(5, DataManager.player.Money);
         }
 
         [Fact]
@@ -92,6 +99,14 @@ namespace Game.Tests
             Assert.Equal(FacebookAndroid.UserId, SocialManager.meId);
             Assert.Equal(FacebookAndroid.UserId, DataManager.fbId);
             Assert.Equal(new object[] { "Friend Two", "Friend Three" }, SocialManager.friendNames.ToArray());
+
+            // The connection drops after the player's own answer, before the friends are asked.
+            ready = false;
+            SocialManager.GetMeAndFriends(new ActionCallable(() => ready = true));
+            Application.internetReachability = NetworkReachability.NotReachable;
+            Engine.Run(0.2f);
+            Assert.True(ready);
+            Assert.Empty(SocialManager.friendNames);
         }
 
         [Fact]
