@@ -16,7 +16,6 @@ public class LobbyController :MonoBehaviour{
 	public virtual void Start(){
 		
 		DataManager.LoadProfile();
-		DataManager.player.IsNewProfile = 1;
 		DataManager.SaveProfile();
 		
 

@@ -286,8 +286,9 @@ public class MainStory : MonoBehaviour {
 			yield return new WaitForSeconds (5);
 			flyingBookFX.SetActive (false);			
 			StartCoroutine( FadeCut("EndScene"));
-			// This scene load is started in the same frame as the EndScene fade, so the fade is
-			// not seen to finish here; the same holds at 113 and 121.
+			// As at 126, the scene loads 2 seconds after the EndScene fade starts, so the fade is
+			// seen to finish; the same holds at 113 and 121.
+			yield return new WaitForSeconds(2);
 			if (backToLobby){
 				Application.LoadLevel ("Lobby");
 			}
@@ -371,6 +372,7 @@ public class MainStory : MonoBehaviour {
 			flyingBookFX.SetActive(false);
 			fogFX.SetActive(false);
 			StartCoroutine( FadeCut("EndScene"));
+			yield return new WaitForSeconds(2);
 			if (backToLobby){
 				Application.LoadLevel ("Lobby");
 			}
@@ -434,6 +436,7 @@ public class MainStory : MonoBehaviour {
 			thunderFlash.SetActive(false);
 			yield return new WaitForSeconds (5);
 			StartCoroutine( FadeCut("EndScene"));
+			yield return new WaitForSeconds(2);
 			if (backToLobby){
 				Application.LoadLevel ("Lobby");
 			}

@@ -73,7 +73,7 @@ namespace Game.Tests
             Assert.Equal("Story_1BeforePartOne", Scene);
             foreach (string wait in new[] { "4.1", "1.1", "8.1", "1.1", "1.1", "1.1", "3.1" })
                 Run("wait " + wait, "tap Collider");
-            Run("wait 5.5");
+            Run("wait 7.5");
             Assert.Equal("Lobby", Scene);
             Assert.True(GameObject.Find("PanelMovie").activeInHierarchy);
         }
@@ -116,8 +116,8 @@ namespace Game.Tests
         public void TutorialPagesThroughAndSkipsIntoBattle()
         {
             Boot();
-            CurrentStageInfo.SettingStage(0, DataManager.stage.stageList[0]);
-            Run("load Tutorial", "wait 0.5");
+            Run("load Lobby", "wait 2", "tap Image Button_Play", "wait 0.5", "tap Image Button_Play", "wait 0.5");
+            Assert.Equal("Tutorial", Scene);
             Assert.False(Find<UIButton>("Image Button_Back").isEnabled);
             foreach (string wait in new[] { "1", "4.5", "5" })
                 Run("tap Image Button_Next", "wait " + wait);
