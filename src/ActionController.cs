@@ -12,7 +12,7 @@ public class ActionController : MonoBehaviour {
     AudioController sfx;
 	bool onEnemyTurn;  
 	bool onEnd;
-    int cntSkill;
+    int zeroRollCount;
 	bool onSkillID12;
 	
 
@@ -122,15 +122,15 @@ public class ActionController : MonoBehaviour {
 		if (selectedSkill.id == 0) {
 
 			if (rndDamage == 0) {				
-				if (cntSkill == 2) {					
+				if (zeroRollCount == 2) {					
 					rndDamage = selectedSkill.maxDamage;
-					cntSkill = 0;	
+					zeroRollCount = 0;	
 				}				
-				else { cntSkill++; }
+				else { zeroRollCount++; }
 			}
-			else { cntSkill = 0; }
+			else { zeroRollCount = 0; }
 		}
-        else { cntSkill = 0; }
+        else { zeroRollCount = 0; }
 
         if ((selectedSkill.id == 0)||
 			(selectedSkill.id == 1)||

@@ -48,7 +48,7 @@ public class DataManager : MonoBehaviour {
 		DontDestroyOnLoad(gameObject);
 		instance = this;
 		
-		// Initialzie Config
+		// Initialize Config
 		player = new PlayerProfile();
 		app = new AppConfig();
 		iap = new IAPConfig();

@@ -75,7 +75,7 @@ public class LobbyController :MonoBehaviour{
 	public virtual void SelectWorld(GameObject sender){
 		worldIndex = int.Parse(sender.name.Substring(11));
 		Debug.Log (worldIndex);
-		if (CheackCanPlayLobby (worldIndex) > 0) {
+		if (CheckCanPlayLobby (worldIndex) > 0) {
 			playButton.SetActive(false);
 			
 		} else {
@@ -108,7 +108,7 @@ public class LobbyController :MonoBehaviour{
 			
 			worldIndex = int.Parse(hit.collider.name.Substring(11));
 			MainMenu.partSelected = worldIndex;
-			if(CheackCanPlayLobby(worldIndex) > 0){
+			if(CheckCanPlayLobby(worldIndex) > 0){
 				playButton.SetActive(false);
 
 			}else{
@@ -135,9 +135,9 @@ public class LobbyController :MonoBehaviour{
 			if (!bg.gameObject.active){
 				continue;
 			}
-			if (CheackCanPlayLobby (int.Parse(bg.name.Substring(11))) > 0){
+			if (CheckCanPlayLobby (int.Parse(bg.name.Substring(11))) > 0){
 				//World BG progress
-				if (CheackCanPlayLobby (int.Parse(bg.name.Substring(11))) == 2) {
+				if (CheckCanPlayLobby (int.Parse(bg.name.Substring(11))) == 2) {
 					
 					((UILabel)bg.transform.FindChild("Progress Group").FindChild("Label").GetComponent(typeof(UILabel))).text = GetProgressString(int.Parse(bg.name.Substring(11)));
 				}else{
@@ -179,14 +179,14 @@ public class LobbyController :MonoBehaviour{
 				total++;
 			}
 		}
-		int progresD = 0;
+		int progressTotal = 0;
 		foreach(StageProgress progress in DataManager.player.stageProgressList){
 			if(progress.Part == part){
-				progresD += progress.Progress;
+				progressTotal += progress.Progress;
 			}
 		}
 		// Example: three stages in the world and progress 1 and 1 gives "2/3".
-		return progresD + "/" + total;
+		return progressTotal + "/" + total;
 	}
 
 
@@ -209,7 +209,7 @@ public class LobbyController :MonoBehaviour{
 		TweenPosition.Begin(animat[1],0.3f,new Vector3(0,-40,0));
 		TweenPosition.Begin(animat[2],0.3f,new Vector3(0,0,0));
 		
-		if (CheackCanPlayLobby (worldIndex) > 0) {
+		if (CheckCanPlayLobby (worldIndex) > 0) {
 			playButton.SetActive(false);
 		} else {
 			
@@ -237,21 +237,21 @@ public class LobbyController :MonoBehaviour{
 	/// Returns 0 when the world can be opened and 1 when it is locked; callers treat any value
 	/// above 0 as locked.
 	/// </summary>
-	public virtual int CheackCanPlayLobby(int part){
+	public virtual int CheckCanPlayLobby(int part){
 		
 		// Worlds past the last stage's Part are always locked, and an empty stageList throws here.
 		if(part > DataManager.stage.stageList[DataManager.stage.stageList.Count-1].Part){
 			return 1;
 		}
 		
-		int neworldTotal = 0;
+		int newWorldTotal = 0;
 		int oldWorldTotal=0;
-		bool startedflag =false;
+		bool foundStartStage =false;
 		int startStageId =0;
 		int oldWorldLastStage=0;
 		foreach(Stage stage in DataManager.stage.stageList){
 			if(stage.Part == part){
-				neworldTotal++;
+				newWorldTotal++;
 			}else if(stage.Part == part-1){
 				oldWorldTotal++;
 				oldWorldLastStage = stage.ID;
@@ -260,21 +260,21 @@ public class LobbyController :MonoBehaviour{
 		
 		int newWorldProgress = 0;
 		int oldWorldProgress = 0;
-		int oldWorldPS =0;
-		int oldWorldPF =0;
+		int oldWorldProgressSum =0;
+		int oldWorldLastProgress =0;
 		int totalProgress =0;
 		foreach(StageProgress progress in DataManager.player.stageProgressList){
 			if(progress.Part == part){
 				newWorldProgress++;
 				totalProgress += progress.Progress;
-				if(!startedflag){
+				if(!foundStartStage){
 					startStageId = progress.ID;
-					startedflag = true;
+					foundStartStage = true;
 				}
 			}else if(progress.Part == part-1){
 				oldWorldProgress++;
-				oldWorldPS+= progress.Progress;
-				oldWorldPF = progress.Progress;
+				oldWorldProgressSum+= progress.Progress;
+				oldWorldLastProgress = progress.Progress;
 
 				// Any stage of the previous world with zero progress locks this world at once.
 				if(progress.Progress == 0){
@@ -286,10 +286,10 @@ public class LobbyController :MonoBehaviour{
 		if(part == 0 && totalProgress != 0){
 			return 0;
 		}
-		else if(part!=0 && startStageId-1 != oldWorldLastStage && oldWorldPS <oldWorldTotal ){
+		else if(part!=0 && startStageId-1 != oldWorldLastStage && oldWorldProgressSum <oldWorldTotal ){
 			return 1;
 		}
-		else if(neworldTotal > newWorldProgress && oldWorldPS <oldWorldTotal){
+		else if(newWorldTotal > newWorldProgress && oldWorldProgressSum <oldWorldTotal){
 			return 1;
 		}
 		else{

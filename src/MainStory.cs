@@ -133,7 +133,7 @@ public class MainStory : MonoBehaviour {
 	public IEnumerator  BeforeTitleStory(){
 		// The dialog panel depth is raised to this late in step 88 so the scream line stays above
 		// the black overlay.
-		var sortingOrder=11;
+		var dialogDepth=11;
 		// Every chapter coroutine reads its line from dialogList by dialogID, so the list must
 		// hold at least 125 entries.
 		dialogLabel.text=DataManager.dialog.dialogList[dialogID].Say;
@@ -197,7 +197,7 @@ public class MainStory : MonoBehaviour {
 			
 			yield return new WaitForSeconds (1);
 			UIPanel panel=(UIPanel) dialogPanel.GetComponent(typeof(UIPanel));
-			panel.depth=sortingOrder;
+			panel.depth=dialogDepth;
 			dialogLabel.text="Nooooooooooooo!!!";
 			
 			yield return new WaitForSeconds (0.5f);

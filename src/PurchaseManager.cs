@@ -90,7 +90,7 @@ public class PurchaseManager : MonoBehaviour
 	/// One successful purchase adds 5 potions. For example, a count of 3 becomes 8. Any index other
 	/// than 0 or 1 adds nothing but is still saved and reported as a success.
 	/// </summary>
-	public virtual void PurchaseSuccess (int index,int quarity)
+	public virtual void PurchaseSuccess (int index,int quantity)
 	{
 		if(index==0) {
 			DataManager.player.HpPotionAmount=DataManager.player.HpPotionAmount+5;
@@ -105,7 +105,7 @@ public class PurchaseManager : MonoBehaviour
 		StartCoroutine(AfterPurchase("success"));
 	}
             
-	public virtual void PurchaseFail (string str)
+	public virtual void PurchaseFail (string error)
 	{
 		StartCoroutine(AfterPurchase("fail"));
 	}

@@ -110,26 +110,26 @@ public class ShareManager : MonoBehaviour
         // The callback is stored before the id lookup, so an unknown id still replaces whatever
         // callback an earlier post left.
         instance.dialogCallback = callback;
-        ShareObject shareObject = instance.GetShareObject("default");
-        ShareObject shareObject2 = instance.GetShareObject(id);
-        if (shareObject2 == null)
+        ShareObject defaultShare = instance.GetShareObject("default");
+        ShareObject shareObject = instance.GetShareObject(id);
+        if (shareObject == null)
         {
             return false;
         }
         
         // Each empty field of the entry falls back to the "default" share entry, which must exist
         // or this throws.
-        string description = !string.IsNullOrEmpty(shareObject2.Description)
-            ? shareObject2.Description
-            : shareObject.Description;
-        string link = !string.IsNullOrEmpty(shareObject2.Link) ? shareObject2.Link : shareObject.Link;
-        string name = !string.IsNullOrEmpty(shareObject2.Name) ? shareObject2.Name : shareObject.Name;
-        string picture = !string.IsNullOrEmpty(shareObject2.Picture)
-            ? shareObject2.Picture
-            : shareObject.Picture;
-        string caption = !string.IsNullOrEmpty(shareObject2.Caption)
-            ? shareObject2.Caption
-            : shareObject.Caption;
+        string description = !string.IsNullOrEmpty(shareObject.Description)
+            ? shareObject.Description
+            : defaultShare.Description;
+        string link = !string.IsNullOrEmpty(shareObject.Link) ? shareObject.Link : defaultShare.Link;
+        string name = !string.IsNullOrEmpty(shareObject.Name) ? shareObject.Name : defaultShare.Name;
+        string picture = !string.IsNullOrEmpty(shareObject.Picture)
+            ? shareObject.Picture
+            : defaultShare.Picture;
+        string caption = !string.IsNullOrEmpty(shareObject.Caption)
+            ? shareObject.Caption
+            : defaultShare.Caption;
         if (data != null)
         {
             IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(data);

@@ -163,24 +163,24 @@ public class SocialManager : MonoBehaviour
         
         // Only achievement 1 has a name; any other id posts a message and icon url built with null
         // parts.
-        string text = null;
-        string text2 = null;
+        string achievementName = null;
+        string iconName = null;
         int num = achievementID;
         switch (num)
         {
             case 1:
             {
-                text = "Master of Corn";
-                text2 = "corn";
+                achievementName = "Master of Corn";
+                iconName = "corn";
                 break;
             }
         }
 
         instance.message = RuntimeServices.op_Addition(
-            RuntimeServices.op_Addition("I have completed ", text),
+            RuntimeServices.op_Addition("I have completed ", achievementName),
             " achievement. Come and see could you achieve this as well!");
         instance.iconURL = RuntimeServices.op_Addition(
-            RuntimeServices.op_Addition("http://www.countrylifegame.example/download/icon-", text2),
+            RuntimeServices.op_Addition("http://www.countrylifegame.example/download/icon-", iconName),
             ".jpg");
         instance.PostToWall();
         return true;
@@ -279,15 +279,15 @@ public class SocialManager : MonoBehaviour
         IDictionary dictionary = error == null ? Json.Deserialize(data.ToString()) as IDictionary : null;
         IList list = dictionary != null ? dictionary["data"] as IList : null;
         IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(list ?? new ArrayList());
-        IDictionary fDict;
+        IDictionary friend;
         while (enumerator.MoveNext())
         {
             object current = enumerator.Current;
-            fDict = (IDictionary)RuntimeServices.Coerce(current, typeof(IDictionary));
-            friendIds.Add(fDict["id"]);
-            UnityRuntimeServices.Update(enumerator, fDict);
-            friendNames.Add(fDict["name"]);
-            UnityRuntimeServices.Update(enumerator, fDict);
+            friend = (IDictionary)RuntimeServices.Coerce(current, typeof(IDictionary));
+            friendIds.Add(friend["id"]);
+            UnityRuntimeServices.Update(enumerator, friend);
+            friendNames.Add(friend["name"]);
+            UnityRuntimeServices.Update(enumerator, friend);
         }
 
         // meAndFriendReady turns true only after the callback has run.
@@ -313,8 +313,8 @@ public class SocialManager : MonoBehaviour
     /// </summary>
     private void LoggedInSucceeded()
     {
-        FacebookManager.reauthorizationSucceededEvent += ReAuthorizeationSucceeded;
-        FacebookManager.reauthorizationFailedEvent += ReAuthorizeationFailed;
+        FacebookManager.reauthorizationSucceededEvent += ReauthorizationSucceeded;
+        FacebookManager.reauthorizationFailedEvent += ReauthorizationFailed;
         FacebookManager.sessionOpenedEvent -= LoggedInSucceeded;
         FacebookManager.loginFailedEvent -= LoggedInFailed;
         FacebookAndroid.reauthorizeWithPublishPermissions(WRITE_PERMISSION,
@@ -328,18 +328,18 @@ public class SocialManager : MonoBehaviour
         callBackFailed.Call(new object[] { error });
     }
 
-    private void ReAuthorizeationSucceeded()
+    private void ReauthorizationSucceeded()
     {
-        FacebookManager.reauthorizationSucceededEvent -= ReAuthorizeationSucceeded;
-        FacebookManager.reauthorizationFailedEvent -= ReAuthorizeationFailed;
+        FacebookManager.reauthorizationSucceededEvent -= ReauthorizationSucceeded;
+        FacebookManager.reauthorizationFailedEvent -= ReauthorizationFailed;
         PlayerPrefs.SetInt("FacebookConnected", 1);
         callBackSucceeded.Call(new object[0]);
     }
 
-    private void ReAuthorizeationFailed(P31Error error)
+    private void ReauthorizationFailed(P31Error error)
     {
-        FacebookManager.reauthorizationSucceededEvent -= ReAuthorizeationSucceeded;
-        FacebookManager.reauthorizationFailedEvent -= ReAuthorizeationFailed;
+        FacebookManager.reauthorizationSucceededEvent -= ReauthorizationSucceeded;
+        FacebookManager.reauthorizationFailedEvent -= ReauthorizationFailed;
         callBackFailed.Call(new object[] { error });
     }
 

@@ -15,10 +15,10 @@ namespace Game.Tests
         {
             BootSaved(0, 1, 2);
             LobbyController lobby = new GameObject("Lobby").AddComponent<LobbyController>();
-            Assert.Equal(0, lobby.CheackCanPlayLobby(0));
-            Assert.Equal(0, lobby.CheackCanPlayLobby(1));
-            Assert.Equal(1, lobby.CheackCanPlayLobby(2));
-            Assert.Equal(1, lobby.CheackCanPlayLobby(3));
+            Assert.Equal(0, lobby.CheckCanPlayLobby(0));
+            Assert.Equal(0, lobby.CheckCanPlayLobby(1));
+            Assert.Equal(1, lobby.CheckCanPlayLobby(2));
+            Assert.Equal(1, lobby.CheckCanPlayLobby(3));
             Assert.Equal("3/3", lobby.GetProgressString(0));
             Assert.Equal("0/3", lobby.GetProgressString(1));
         }
@@ -29,7 +29,7 @@ namespace Game.Tests
             BootSaved(0, 1);
             DataManager.player.stageProgressList.Add(new StageProgress { ID = 2, Part = 0, Progress = 0 });
             LobbyController lobby = new GameObject("Lobby").AddComponent<LobbyController>();
-            Assert.Equal(1, lobby.CheackCanPlayLobby(1));
+            Assert.Equal(1, lobby.CheckCanPlayLobby(1));
             Assert.Equal("2/3", lobby.GetProgressString(0));
         }
 
