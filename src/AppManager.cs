@@ -37,10 +37,8 @@ public class AppManager : MonoBehaviour {
 	
 		private static string GetProfileHash()
 		{
-			string filePath = null;
-			
 			// The path is persistentDataPath/Data/playerprofile.xml.
-			filePath = Path.Combine(Application.persistentDataPath, "Data");
+			string filePath = Path.Combine(Application.persistentDataPath, "Data");
 			filePath = Path.Combine(filePath, profileToCheck);
 			
 			if (System.IO.File.Exists(filePath))

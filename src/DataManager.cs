@@ -64,9 +64,7 @@ public class DataManager : MonoBehaviour {
 	}
 	
 	public static void LoadConfig () {
-		string xml = null;
-		
-		xml = instance.ReadConfig("appconfig.xml");
+		string xml = instance.ReadConfig("appconfig.xml");
 		app.Init(xml);
 		xml = instance.ReadConfig("iapconfig.xml");
 		iap.Init(xml);
@@ -89,16 +87,14 @@ public class DataManager : MonoBehaviour {
 	}
 	
 	public static void LoadFromLocal () {
-		string xml = null;
-		xml = instance.ReadProfile("playerprofile.xml");
+		string xml = instance.ReadProfile("playerprofile.xml");
 		player.Init(xml);
 	}
 	
 	public static void SaveProfile () {
 		if(!System.IO.Directory.Exists(instance.dataPath))
 			System.IO.Directory.CreateDirectory(instance.dataPath);
-		System.IO.StreamWriter writer = null;
-		writer = new System.IO.StreamWriter(System.IO.Path.Combine(instance.dataPath, "playerprofile.xml"));
+		System.IO.StreamWriter writer = new System.IO.StreamWriter(System.IO.Path.Combine(instance.dataPath, "playerprofile.xml"));
 		writer.Write(player.GetXML());
 		writer.Close();
 		AppManager.RecordIntegrity();
@@ -120,7 +116,6 @@ public class DataManager : MonoBehaviour {
 		form.AddField("fbid", fbId);
 		WWW w = new WWW(app.serverURL+"/storage/load", form);
 		yield return w;
-		string xml = null;
 		System.Collections.IDictionary result = MiniJSONDecode.Json.Deserialize(w.text) as System.Collections.IDictionary;
 		if(result != null && "succeeded".Equals(result["status"])) {
 			if(System.Convert.ToInt64(result["num_rows"]) == 0) {

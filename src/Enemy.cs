@@ -552,16 +552,14 @@ public class Enemy : MonoBehaviour
         {
             // The marker is shown or hidden by moving it on y (0 or -10000), not by switching it
             // off.
-            int a = 0;
             Vector3 pos = targetEffect.transform.localPosition;
-            pos.y = a;
+            pos.y = 0;
             targetEffect.transform.localPosition = pos;
         }
         else
         {
-            int a = -10000;
             Vector3 pos = targetEffect.transform.localPosition;
-            pos.y = a;
+            pos.y = -10000;
             targetEffect.transform.localPosition = pos;
         }
     }

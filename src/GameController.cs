@@ -93,13 +93,11 @@ public class GameController : MonoBehaviour
                 continue;
             }
             GameObject skillObject = NGUITools.AddChild(skillGrid, skillPrefab);
-            string gridIndex;
-
             // The two-digit index keeps the alphabetic grid sort in load order: "skill-02" comes
             // before "skill-10". The index is the position in the list, not the skill id.
-            gridIndex = i.ToString("00");
+            string gridIndex = i.ToString("00");
             
-            skillObject.name = "skill-" + (gridIndex);
+            skillObject.name = "skill-" + gridIndex;
             Skill skill = (Skill) skillObject.GetComponent(typeof(Skill));
             skillID = int.Parse(skillIDs[i]);
             skill.id = skillID;

@@ -152,7 +152,7 @@ public class IAPManager : MonoBehaviour {
 	}
 	
 	public int GetProductIndex (string productId) {
-		int index = default(int);
+		int index = 0;
 		for(int i = 0; i<DataManager.iap.items.Count; i++) {
 			if(productId == DataManager.iap.items[i].ID) {
 				index = i;

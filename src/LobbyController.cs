@@ -125,8 +125,8 @@ public class LobbyController :MonoBehaviour{
 		UISprite sprite = null;
 		UITexture texture = null;
 
-		int oldDepth = new int();
-		int newDepth= new int();
+		int oldDepth = 0;
+		int newDepth= 0;
 		bool foundStart = false;
 
 		foreach (GameObject bg in partList){

@@ -114,8 +114,7 @@ public class MainMenu : MonoBehaviour
 
     public void StatusButtonStage()
     {
-        StageProgress stageInfo = null;
-        stageInfo = DataManager.player.GetStageProgressByID(stageInThisPartList[stageIndex]);
+        StageProgress stageInfo = DataManager.player.GetStageProgressByID(stageInThisPartList[stageIndex]);
         //buttonNext//
         if (stageIndex >= (stageInThisPartList.Count - 1) || (stageInfo != null && stageInfo.Progress == 0))
             buttonNext.isEnabled = false;

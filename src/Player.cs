@@ -53,8 +53,8 @@ public class Player : MonoBehaviour {
 
 		// Each skill id 6 in the comma-separated list adds one HP and each id 20 adds one MP, so
 		// "6,6,20" gives +2 HP and +1 MP. A non-numeric entry throws from int.Parse.
-		string[] temp = DataManager.player.Skills.Split(","[0]);
-		foreach(string skill in temp){
+		string[] skillIDs = DataManager.player.Skills.Split(","[0]);
+		foreach(string skill in skillIDs){
 			if(int.Parse(skill) == 6){
 				hp++;
 			}else if(int.Parse(skill) == 20){
@@ -108,8 +108,7 @@ public class Player : MonoBehaviour {
 		AudioController.instance.PlaySound("hitHP");
 		
 		StartCoroutine(PlayAnimPoint (point));
-		GameObject effect;
-		effect = (GameObject) Instantiate(hitHPEffect, hpTG.position+new Vector3(0, 0.4f, 0), Quaternion.identity);
+		Instantiate(hitHPEffect, hpTG.position+new Vector3(0, 0.4f, 0), Quaternion.identity);
 		
 		if (hp < 0){
 			hp = 0;	
@@ -131,8 +130,7 @@ public class Player : MonoBehaviour {
 		AudioController.instance.PlaySound("hitMP");
 		
 		StartCoroutine(PlayAnimMana (point));
-		GameObject effect;
-		effect = (GameObject) Instantiate(hitMPEffect, mpTG.position+new Vector3(0, 0.4f, 0), Quaternion.identity);
+		Instantiate(hitMPEffect, mpTG.position+new Vector3(0, 0.4f, 0), Quaternion.identity);
 		
 		if (mp < 0){
 			mp = 0;
@@ -191,13 +189,13 @@ public class Player : MonoBehaviour {
 	public virtual void  SetTargetEffect ( bool enable  ){
 		
 		if (enable){
-			var tempVar = targetEffect.transform.localPosition;
-			tempVar.y = 0;
-			targetEffect.transform.localPosition = tempVar;	
+			var pos = targetEffect.transform.localPosition;
+			pos.y = 0;
+			targetEffect.transform.localPosition = pos;	
 		}else{
-			var tempVar2 = targetEffect.transform.localPosition;
-			tempVar2.y = -10000;
-			targetEffect.transform.localPosition = tempVar2;
+			var pos = targetEffect.transform.localPosition;
+			pos.y = -10000;
+			targetEffect.transform.localPosition = pos;
 		}
 		
 	}

@@ -61,10 +61,7 @@ public class PushManager : MonoBehaviour {
 		form.AddField("os", "android");
 		form.AddField("apid", apid);
 		
-		string url = null;
-		url = DataManager.app.serverURL;
-		url = url + "/usage/add";
-		WWW www = new WWW(url, form);
+		WWW www = new WWW(DataManager.app.serverURL + "/usage/add", form);
 		yield return www;
 		IDictionary result = (MiniJSONDecode.Json.Deserialize(www.text)  as IDictionary);
 		if (result == null) yield break;

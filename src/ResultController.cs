@@ -138,17 +138,15 @@ public class ResultController : MonoBehaviour
 			
 			// On a loss there is no Next button, so Replay and Menu are moved to x = -75 and x =
 			// 75.
-			int x = -75;
-			Vector3 temp = this.buttonReplay.transform.localPosition;
-			temp.x= x;
-			this.buttonReplay.transform.localPosition = temp;
+			Vector3 replayPosition = this.buttonReplay.transform.localPosition;
+			replayPosition.x= -75;
+			this.buttonReplay.transform.localPosition = replayPosition;
 			
 			(this.buttonReplay.GetComponent(typeof(UIButtonOffset)) as UIButtonOffset).mPos = this.buttonReplay.transform.localPosition;
 			
-			int y = 75;
-			Vector3 temp2 = this.buttonMenu.transform.localPosition;
-			temp2.x=y;
-			this.buttonMenu.transform.localPosition = temp2;
+			Vector3 menuPosition = this.buttonMenu.transform.localPosition;
+			menuPosition.x=75;
+			this.buttonMenu.transform.localPosition = menuPosition;
 			
 			(this.buttonMenu.GetComponent(typeof(UIButtonOffset)) as UIButtonOffset).mPos = this.buttonMenu.transform.localPosition;
 			
@@ -311,10 +309,9 @@ public class ResultController : MonoBehaviour
 	
 	public virtual void EndAnimat ()
 	{
-		bool ch1=true;
 		// aninum is true after a win. Entry 6 is faded only then, since it is animated only in the
 		// win case.
-		if(aninum==ch1){
+		if(aninum){
 			TweenAlpha.Begin(animat[4],0.3f,0);
 			TweenAlpha.Begin(animat[5],0.3f,0);
 			TweenAlpha.Begin(animat[6],0.3f,0);

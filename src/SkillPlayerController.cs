@@ -63,10 +63,9 @@ public class SkillPlayerController : MonoBehaviour
 			skillPlayerList[i].Lock();
 		}
 			
-		string[] skillArr = null;
 		// Skills is a comma-separated list of indices into skillPlayerList; every entry must parse
 		// as an int, so an empty string makes int.Parse throw here.
-		skillArr = DataManager.player.Skills.Split(","[0]);
+		string[] skillArr = DataManager.player.Skills.Split(","[0]);
 		for(int i=0; i < skillArr.Length; i++)
 		{
 				

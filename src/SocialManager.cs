@@ -165,8 +165,7 @@ public class SocialManager : MonoBehaviour
         // parts.
         string achievementName = null;
         string iconName = null;
-        int num = achievementID;
-        switch (num)
+        switch (achievementID)
         {
             case 1:
             {
@@ -247,7 +246,6 @@ public class SocialManager : MonoBehaviour
     /// </summary>
     private void MeHandler(string error, object data)
     {
-        SocialManager socialManager = this;
         if (error != null)
         {
             Debug.Log(RuntimeServices.op_Addition("MeHandler:error:", error));
@@ -259,7 +257,7 @@ public class SocialManager : MonoBehaviour
             (Dictionary<string, object>)RuntimeServices.Coerce(data, typeof(Dictionary<string, object>));
         meId = (string)RuntimeServices.Coerce(dictionary["id"], typeof(string));
         meName = (string)RuntimeServices.Coerce(dictionary["name"], typeof(string));
-        socialManager.GetFriends();
+        GetFriends();
     }
 
     private void GetFriends()

@@ -59,12 +59,11 @@ public class TextManager : MonoBehaviour
     public static string GetText(string id)
     {
         string text = null;
-        string a = currentLang;
-        if (a == "EN")
+        if (currentLang == "EN")
         {
             text = allText[id].EN;
         }
-        else if (a == "TH")
+        else if (currentLang == "TH")
         {
             text = allText[id].TH;
         }
