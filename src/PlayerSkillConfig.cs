@@ -1,10 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;
-using Boo.Lang.Runtime;
-using UnityScript.Lang;
-using UnityEngine;
-using Object = UnityEngine.Object;
 
 [Serializable]
 [XmlRoot("PlayerSkillConfig")]

@@ -1,8 +1,5 @@
 using System;
-using Boo.Lang.Runtime;
-using UnityScript.Lang;
 using UnityEngine;
-using Object = UnityEngine.Object;
 
 [Serializable]
 public class Raycast : MonoBehaviour

@@ -2,10 +2,8 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Boo.Lang;
-using Boo.Lang.Runtime;
 using Prime31;
 using UnityEngine;
-using UnityScript.Lang;
 
 [Serializable]
 public class ShareManager : MonoBehaviour
@@ -56,7 +54,7 @@ public class ShareManager : MonoBehaviour
     {
         ShareObject shareObject = ShareManager.instance.GetShareObject("recommend");
         string text = WWW.EscapeURL(shareObject.Description);
-        Application.OpenURL(RuntimeServices.op_Addition("https://twitter.com/share?text=", text));
+        Application.OpenURL("https://twitter.com/share?text=" + text);
     }
 
     public static void PostScore(int score, ICallable callback)
@@ -82,11 +80,8 @@ public class ShareManager : MonoBehaviour
 
     public static bool isAchievementUnlocked(string id)
     {
-        IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(DataManager.player.achievements);
-        while (enumerator.MoveNext())
+        foreach (string text in DataManager.player.achievements)
         {
-            object current = enumerator.Current;
-            string text = (string)RuntimeServices.Coerce(current, typeof(string));
             if (text == id)
             {
                 return true;
@@ -132,13 +127,9 @@ public class ShareManager : MonoBehaviour
             : defaultShare.Caption;
         if (data != null)
         {
-            IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(data);
-            while (enumerator.MoveNext())
+            foreach (DictionaryEntry dictionaryEntry in data)
             {
-                DictionaryEntry dictionaryEntry = (DictionaryEntry)enumerator.Current;
-                description = description.Replace((string)RuntimeServices.Coerce(dictionaryEntry.Key, typeof(string)),
-                    RuntimeServices.op_Addition(dictionaryEntry.Value, string.Empty));
-                UnityRuntimeServices.Update(enumerator, dictionaryEntry);
+                description = description.Replace((string)dictionaryEntry.Key, dictionaryEntry.Value + string.Empty);
             }
         }
         
@@ -201,11 +192,8 @@ public class ShareManager : MonoBehaviour
 
     private ShareObject GetShareObject(string id)
     {
-        IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(DataManager.share.objects);
-        while (enumerator.MoveNext())
+        foreach (ShareObject shareObject in DataManager.share.objects)
         {
-            object current = enumerator.Current;
-            ShareObject shareObject = (ShareObject)RuntimeServices.Coerce(current, typeof(ShareObject));
             if (shareObject.ID == id)
             {
                 return shareObject;

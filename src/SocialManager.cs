@@ -2,11 +2,9 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Boo.Lang;
-using Boo.Lang.Runtime;
 using MiniJSONDecode;
 using Prime31;
 using UnityEngine;
-using UnityScript.Lang;
 
 [Serializable]
 public class SocialManager : MonoBehaviour
@@ -68,9 +66,8 @@ public class SocialManager : MonoBehaviour
         WRITE_PERMISSION = new string[1] { "publish_actions" };
         LINK = "https://www.facebook.com/CountryLifeGame";
         LINKNAME = "Country Life | Game on iOS/Android";
-        CAPTION = RuntimeServices.op_Addition(
-            "Get into Thai-style country love story! If you are impressed with the way ",
-            "Thai people live in countryside, this is the first time you will really get involved.");
+        CAPTION = "Get into Thai-style country love story! If you are impressed with the way " +
+            "Thai people live in countryside, this is the first time you will really get involved.";
         screenshotFilename = "capture.png";
     }
 
@@ -175,12 +172,9 @@ public class SocialManager : MonoBehaviour
             }
         }
 
-        instance.message = RuntimeServices.op_Addition(
-            RuntimeServices.op_Addition("I have completed ", achievementName),
-            " achievement. Come and see could you achieve this as well!");
-        instance.iconURL = RuntimeServices.op_Addition(
-            RuntimeServices.op_Addition("http://www.countrylifegame.example/download/icon-", iconName),
-            ".jpg");
+        instance.message = "I have completed " + achievementName +
+            " achievement. Come and see could you achieve this as well!";
+        instance.iconURL = "http://www.countrylifegame.example/download/icon-" + iconName + ".jpg";
         instance.PostToWall();
         return true;
     }
@@ -248,15 +242,14 @@ public class SocialManager : MonoBehaviour
     {
         if (error != null)
         {
-            Debug.Log(RuntimeServices.op_Addition("MeHandler:error:", error));
+            Debug.Log("MeHandler:error:" + error);
             FacebookAndroid.logout();
             return;
         }
 
-        Dictionary<string, object> dictionary =
-            (Dictionary<string, object>)RuntimeServices.Coerce(data, typeof(Dictionary<string, object>));
-        meId = (string)RuntimeServices.Coerce(dictionary["id"], typeof(string));
-        meName = (string)RuntimeServices.Coerce(dictionary["name"], typeof(string));
+        Dictionary<string, object> dictionary = (Dictionary<string, object>)data;
+        meId = (string)dictionary["id"];
+        meName = (string)dictionary["name"];
         GetFriends();
     }
 
@@ -276,16 +269,10 @@ public class SocialManager : MonoBehaviour
         // the same friend.
         IDictionary dictionary = error == null ? Json.Deserialize(data.ToString()) as IDictionary : null;
         IList list = dictionary != null ? dictionary["data"] as IList : null;
-        IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(list ?? new ArrayList());
-        IDictionary friend;
-        while (enumerator.MoveNext())
+        foreach (IDictionary friend in list ?? new ArrayList())
         {
-            object current = enumerator.Current;
-            friend = (IDictionary)RuntimeServices.Coerce(current, typeof(IDictionary));
             friendIds.Add(friend["id"]);
-            UnityRuntimeServices.Update(enumerator, friend);
             friendNames.Add(friend["name"]);
-            UnityRuntimeServices.Update(enumerator, friend);
         }
 
         // meAndFriendReady turns true only after the callback has run.

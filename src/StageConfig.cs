@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;
-using Boo.Lang.Runtime;
-using UnityEngine;
-using Object = UnityEngine.Object;
 
 [Serializable]
 [XmlRoot("StageConfig")]

@@ -1,9 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Boo.Lang.Runtime;
 using UnityEngine;
-using UnityScript.Lang;
 
 [Serializable]
 public class TextManager : MonoBehaviour
@@ -27,23 +25,17 @@ public class TextManager : MonoBehaviour
     /// </summary>
     public static void Init()
     {
-        int num = 0;
-        string[] array = textFiles;
-        for (int length = array.Length; num < length; num++)
+        foreach (string objectToLoad in textFiles)
         {
-            string objectToLoad = array[num];
             LocalizeData localizeData = new LocalizeData();
             TextAsset textAsset =
-                Resources.Load(RuntimeServices.op_Addition("Text/", objectToLoad)) as TextAsset;
+                Resources.Load("Text/" + objectToLoad) as TextAsset;
             localizeData.Init(textAsset.text);
-            IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(localizeData.textList);
-            while (enumerator.MoveNext())
+            foreach (Text text in localizeData.textList)
             {
-                Text text = (Text)RuntimeServices.Coerce(enumerator.Current, typeof(Text));
                 try
                 {
                     allText.Add(text.ID, text);
-                    UnityRuntimeServices.Update(enumerator, text);
                 }
                 catch (Exception)
                 {

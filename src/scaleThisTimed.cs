@@ -1,7 +1,5 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
-using Object = UnityEngine.Object;
 
 /// <summary>
 /// Waits delayBeforeBegin, grows to scale over scaleUpTime, stays scaled for remainScaled, then
