@@ -35,7 +35,7 @@ public class CreditsText : MonoBehaviour
     public virtual void Tap()
     {
         // Taps are ignored for the first 20 seconds of the credits.
-        if (!(timer < 20f))
+        if (timer >= 20f)
         {
             Application.LoadLevel("Title");
         }

@@ -33,15 +33,11 @@ public class FxController : MonoBehaviour
         avatarPlayer = GameObject.Find("AvatarPlayer");
         // Only stage parts 1 and 2 have a backdrop effect; any other part shows neither fog nor
         // fire.
-        if (CurrentStageInfo.currentStageInfo.Part
-            ==
-            1)
+        if (CurrentStageInfo.currentStageInfo.Part == 1)
         {
             fog.SetActive(true);
         }
-        if (CurrentStageInfo.currentStageInfo.Part
-            ==
-            2)
+        if (CurrentStageInfo.currentStageInfo.Part == 2)
         {
             fire.SetActive(true);
         }

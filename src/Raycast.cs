@@ -22,10 +22,10 @@ public class Raycast : MonoBehaviour
     /// </summary>
     public virtual void Update()
     {
-        if (!(cooldown <= 0))
+        if (cooldown > 0)
             cooldown -= Time.deltaTime;
 
-        if (!(changeCooldown <= 0))
+        if (changeCooldown > 0)
             changeCooldown -= Time.deltaTime;
 
         var ray = Camera.main.ScreenPointToRay(Input.mousePosition);
@@ -34,14 +34,14 @@ public class Raycast : MonoBehaviour
         {
             moveThis.transform.position = hit.point;
             // Holding the button spawns at most one effect every 0.1 seconds.
-            if (Input.GetMouseButton(0) && !(cooldown > 0))
+            if (Input.GetMouseButton(0) && cooldown <= 0)
             {
                 Instantiate(createThis[selected], moveThis.transform.position, moveThis.transform.rotation);
                 cooldown = 0.1f;
             }
         }
 
-        if (Input.GetKeyDown("space") && !(changeCooldown > 0))
+        if (Input.GetKeyDown("space") && changeCooldown <= 0)
         {
             // Space and Up both move forward, wrapping from the last index to 0.
             selected++;
@@ -54,7 +54,7 @@ public class Raycast : MonoBehaviour
             changeCooldown = 0.1f;
         }
 
-        if (Input.GetKeyDown(KeyCode.UpArrow) && !(changeCooldown > 0))
+        if (Input.GetKeyDown(KeyCode.UpArrow) && changeCooldown <= 0)
         {
             selected++;
 
@@ -66,7 +66,7 @@ public class Raycast : MonoBehaviour
             changeCooldown = 0.1f;
         }
 
-        if (Input.GetKeyDown(KeyCode.DownArrow) && !(changeCooldown > 0))
+        if (Input.GetKeyDown(KeyCode.DownArrow) && changeCooldown <= 0)
         {
             selected--;
 

@@ -71,7 +71,7 @@ public class Skill : MonoBehaviour {
 		AudioController sfx=(AudioController) go.GetComponent(typeof(AudioController));
 		
 		// The sound component is looked up even when the click is ignored.
-		if (!(buttonEnabled)) return;
+		if (!buttonEnabled) return;
 			
 		((ActionController)(GameObject.Find("Controller").GetComponent(typeof(ActionController)))).SetSkill(this);
 		sfx.PlaySound("button-magic");

@@ -35,12 +35,12 @@ public class StoryCamera : MonoBehaviour
         timer += Time.deltaTime;
 
         // Zooms out 0.25 units per second, so going from 0.2 to past 1 takes about 3.2 seconds.
-        if (!(startSizeCamera > endSizeCamera) && step == 0)
+        if (startSizeCamera <= endSizeCamera && step == 0)
         {
             startSizeCamera += Time.deltaTime / 4f;
             Camera.main.orthographicSize = startSizeCamera;
         }
-        else if (!(startSizeCamera <= endSizeCamera) && step == 0)
+        else if (startSizeCamera > endSizeCamera && step == 0)
         {
             // Clamps the overshoot to exactly 1, then moves to the next step.
             startSizeCamera = endSizeCamera;
@@ -56,14 +56,14 @@ public class StoryCamera : MonoBehaviour
             bMagic = (GameObject) Instantiate(bMagic, fxPoint.transform.position, Quaternion.identity);
             step = 2;
         }
-        else if (step == 2 && !(timer < 8f))
+        else if (step == 2 && timer >= 8f)
         {
             bMagic.SetActive(false);
             alice.SetActive(false);
             lastPage.SetActive(true);
             step = 3;
         }
-        else if (step == 3 && !(timer < 10f))
+        else if (step == 3 && timer >= 10f)
         {
             Application.LoadLevel("Lobby");
             // Step 4 keeps Lobby from loading on later frames.

@@ -18,7 +18,7 @@ public class activateWithDelay : MonoBehaviour
     {
         delayTime += Time.deltaTime;
 
-        if (!(delayTime <= delay))
+        if (delayTime > delay)
             activateThis.SetActiveRecursively(true);
     }
 

@@ -49,13 +49,13 @@ public class moveThisAdvanced : MonoBehaviour
     public virtual void Update()
     {
         // Speeds below the threshold snap to exactly zero, so small leftovers stop.
-        if (!(Mathf.Abs(translationSpeedX) >= speedTreshold))
+        if (Mathf.Abs(translationSpeedX) < speedTreshold)
             translationSpeedX = 0f;
 
-        if (!(Mathf.Abs(translationSpeedY) >= speedTreshold))
+        if (Mathf.Abs(translationSpeedY) < speedTreshold)
             translationSpeedY = 0f;
 
-        if (!(Mathf.Abs(translationSpeedZ) >= speedTreshold))
+        if (Mathf.Abs(translationSpeedZ) < speedTreshold)
             translationSpeedZ = 0f;
 
         translationSpeedX += Time.deltaTime * forceX;
