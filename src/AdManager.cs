@@ -52,7 +52,5 @@ public class AdManager : MonoBehaviour {
 	public static void  ShowInterstitial (){
 		
 	}
-
-	public virtual void Main () {}
 	
 }

@@ -4,10 +4,6 @@ using UnityEngine;
 [Serializable]
 public class AlphaBlack : MonoBehaviour
 {
-    public AlphaBlack()
-    {
-    }
-
     /// <summary>
     /// Tweens the alpha to 0 over one second; EndFade tweens it back to 1.
     /// </summary>
@@ -32,9 +28,5 @@ public class AlphaBlack : MonoBehaviour
     public virtual void CloseFade()
     {
         ((UISprite)gameObject.GetComponent(typeof(UISprite))).alpha = 0f;
-    }
-
-    public virtual void Main()
-    {
     }
 }

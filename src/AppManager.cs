@@ -63,6 +63,4 @@ public class AppManager : MonoBehaviour {
 			return hex.ToString();
 		}
 
-		public virtual void Main () {}
-
 }

@@ -247,8 +247,4 @@ public class AudioController : MonoBehaviour
             ((AudioSource)gameObject.GetComponent(typeof(AudioSource))).audio.Play();
         }
     }
-
-    public virtual void Main()
-    {
-    }
 }

@@ -12,10 +12,6 @@ public class CreditsText : MonoBehaviour
 
     private float timer;
 
-    public CreditsText()
-    {
-    }
-
     public virtual void Start()
     {
         // The text scrolls for 30 s and the logo for 18 s.
@@ -39,9 +35,5 @@ public class CreditsText : MonoBehaviour
         {
             Application.LoadLevel("Title");
         }
-    }
-
-    public virtual void Main()
-    {
     }
 }

@@ -13,14 +13,6 @@ public class CurrentStageInfo : MonoBehaviour
     [NonSerialized]
     public static string currentStageText;
 
-    public CurrentStageInfo()
-    {
-    }
-
-    static CurrentStageInfo()
-    {
-    }
-
     public virtual void Start()
     {
     }
@@ -72,9 +64,5 @@ public class CurrentStageInfo : MonoBehaviour
         }
 
         return result;
-    }
-
-    public virtual void Main()
-    {
     }
 }

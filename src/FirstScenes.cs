@@ -7,14 +7,6 @@ public class FirstScenes : MonoBehaviour
     [NonSerialized]
     public static bool isPlayOnce;
 
-    public FirstScenes()
-    {
-    }
-
-    static FirstScenes()
-    {
-    }
-
     public virtual void Start()
     {
         // The profile must be loaded before IsNewProfile is read; 0 leads to the story intro and
@@ -28,9 +20,5 @@ public class FirstScenes : MonoBehaviour
         {
             Application.LoadLevelAsync("Title");
         }
-    }
-
-    public virtual void Main()
-    {
     }
 }

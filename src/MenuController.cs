@@ -138,8 +138,4 @@ public class MenuController : MonoBehaviour
 		yield return new WaitForSeconds(0.5f); 
 		Time.timeScale=0;
 	}
-	
-	public virtual void Main ()
-	{
-	}
 }

@@ -27,5 +27,4 @@ public class ParticleScale : MonoBehaviour
     }
 
     public virtual void Update() {}
-    public virtual void Main() {}
 }

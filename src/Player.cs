@@ -232,6 +232,4 @@ public class Player : MonoBehaviour {
 		UpdatePotion();
 		
 	}
-
-	public virtual void Main () {}
 }

@@ -123,8 +123,4 @@ public class PurchaseManager : MonoBehaviour
 		beforePurchasePanel.SetActive(false);
 		afterPurchasePanel.SetActive(true);
 	}	
-
-	public virtual void Main ()
-	{
-	}
 }

@@ -79,6 +79,4 @@ public class Raycast : MonoBehaviour
             changeCooldown = 0.1f;
         }
     }
-
-    public virtual void Main() {}
 }

@@ -326,8 +326,4 @@ public class ResultController : MonoBehaviour
 			black.EndFade();
 		}
 	}
-	
-	public virtual void Main ()
-	{
-	}
 }

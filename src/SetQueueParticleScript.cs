@@ -20,6 +20,4 @@ public class SetQueueParticleScript : MonoBehaviour {
 	public virtual void  LateUpdate (){
 	  
 	}
-
-	public virtual void Main () {}
 }

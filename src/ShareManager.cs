@@ -13,10 +13,6 @@ public class ShareManager : MonoBehaviour
 
     private ICallable dialogCallback;
 
-    public ShareManager()
-    {
-    }
-
     /// <summary>
     /// The first instance survives scene loads and serves the static API; any later copy is
     /// disabled but left in the scene.
@@ -238,10 +234,6 @@ public class ShareManager : MonoBehaviour
     }
 
     private void DoNothing()
-    {
-    }
-
-    public virtual void Main()
     {
     }
 }

@@ -186,6 +186,4 @@ public class Skill : MonoBehaviour {
 		abilityLabel.color = Color.black;
 		
 	}
-
-	public virtual void Main () {}
 }

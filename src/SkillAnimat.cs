@@ -41,6 +41,4 @@ public class SkillAnimat : MonoBehaviour
         TweenPosition.Begin(animat[2], 0f, new Vector3(0f, -60f, 0f));
         TweenPosition.Begin(animat[3], 0f, new Vector3(240f, 0f, 0f));
     }
-
-    public virtual void Main() {}
 }

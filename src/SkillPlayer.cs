@@ -41,8 +41,4 @@ public class SkillPlayer : MonoBehaviour
 		(this.gameObject.GetComponent(typeof(UIButton)) as UIButton).pressedSprite = DataManager.playerSkill.playerSkillList[skillIndex].Name+"-unlock";
 		(this.gameObject.GetComponent(typeof(UIButton)) as UIButton).hoverSprite = DataManager.playerSkill.playerSkillList[skillIndex].Name+"-unlock";
 	}
-	
-	public virtual void Main ()
-	{
-	}
 }

@@ -272,8 +272,4 @@ public class SkillPlayerController : MonoBehaviour
 		TweenPosition.Begin( animat[2], 0.3f, new Vector3(0,-60,0) );
 		TweenPosition.Begin( animat[3], 0.3f, new Vector3(342,405,0) );			
 	}
-	
-	public virtual void Main ()
-	{
-	}
 }

@@ -71,10 +71,6 @@ public class SocialManager : MonoBehaviour
         screenshotFilename = "capture.png";
     }
 
-    static SocialManager()
-    {
-    }
-
     /// <summary>
     /// Only the first instance initialises the Facebook plugin and the friend lists; later copies
     /// are disabled.
@@ -367,9 +363,5 @@ public class SocialManager : MonoBehaviour
     private bool IsReadyToPost()
     {
         return Application.internetReachability != NetworkReachability.NotReachable;
-    }
-
-    public virtual void Main()
-    {
     }
 }

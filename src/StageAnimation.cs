@@ -47,6 +47,4 @@ public virtual IEnumerator HideUI(){
 
 }
 
-public virtual void Main () {}
-
 }

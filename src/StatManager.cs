@@ -7,10 +7,6 @@ using UnityEngine;
 [Serializable]
 public class StatManager : MonoBehaviour
 {
-    public StatManager()
-    {
-    }
-
     public static void StartSession()
     {
     }
@@ -20,10 +16,6 @@ public class StatManager : MonoBehaviour
     }
 
     public static void LogEvent(string eventName)
-    {
-    }
-
-    public virtual void Main()
     {
     }
 }

@@ -22,6 +22,4 @@ public class StoryAnimat : MonoBehaviour
         yield return new WaitForSeconds(2f);
         Application.LoadLevel("Story2");
     }
-
-    public virtual void Main() {}
 }

@@ -70,6 +70,4 @@ public class StoryCamera : MonoBehaviour
             step = 4;
         }
     }
-
-    public virtual void Main() {}
 }

@@ -17,7 +17,7 @@ public class TestNotification : MonoBehaviour
     {
     }
 
-    public virtual void LoginHandler(System.Boolean succeeded)
+    public virtual void LoginHandler(bool succeeded)
     {
         if (succeeded) {
             debugMsg = @"Login Succeeded";
@@ -45,7 +45,7 @@ public class TestNotification : MonoBehaviour
         debugMsg = (string)SocialHelper.invite[0].id;
     }
 
-    public virtual void SendGiftHandler(System.Boolean succeeded, System.Int32 delay)
+    public virtual void SendGiftHandler(bool succeeded, int delay)
     {
         if (succeeded) {
             debugMsg = @"Send gift succeeded";

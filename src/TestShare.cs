@@ -52,12 +52,12 @@ public class TestShare : MonoBehaviour
         GUILayout.EndArea();
     }
 
-    public virtual void InviteHandler(System.Boolean succeeded, System.Int32 totalInvite)
+    public virtual void InviteHandler(bool succeeded, int totalInvite)
     {
         Debug.Log(@"succeeded=" + succeeded + @", totalInvite=" + totalInvite);
     }
 
-    public virtual void DialogHandler(System.Boolean succeeded)
+    public virtual void DialogHandler(bool succeeded)
     {
         if (succeeded) {
             Debug.Log(@"succeeded");
@@ -71,7 +71,7 @@ public class TestShare : MonoBehaviour
         Debug.Log(@"Login succeeded");
     }
 
-    public virtual void FailedHandler(System.String error)
+    public virtual void FailedHandler(string error)
     {
         Debug.Log(error);
     }

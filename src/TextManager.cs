@@ -6,10 +6,6 @@ using UnityEngine;
 [Serializable]
 public class TextManager : MonoBehaviour
 {
-    public TextManager()
-    {
-    }
-
     [NonSerialized]
     public static string currentLang = "EN";
 
@@ -61,9 +57,5 @@ public class TextManager : MonoBehaviour
         }
 
         return text;
-    }
-
-    public virtual void Main()
-    {
     }
 }

@@ -212,8 +212,4 @@ public class TitleController : MonoBehaviour
 	public virtual void ShowLeaderboard(){}
 	
 	public virtual void DoNothing(){}
-		
-	public virtual void Main ()
-	{
-	}
 }

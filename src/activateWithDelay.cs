@@ -21,6 +21,4 @@ public class activateWithDelay : MonoBehaviour
         if (delayTime > delay)
             activateThis.SetActiveRecursively(true);
     }
-
-    public virtual void Main() {}
 }

@@ -14,5 +14,4 @@ public class destroyThisTimed : MonoBehaviour
     public virtual void Start() => Destroy(gameObject, destroyTime);
 
     public virtual void Update() {}
-    public virtual void Main() {}
 }

@@ -15,6 +15,4 @@ public class moveThis : MonoBehaviour
 
     public virtual void Update() =>
         transform.Translate(new Vector3(translationSpeedX, translationSpeedY, translationSpeedZ) * Time.deltaTime);
-
-    public virtual void Main() {}
 }

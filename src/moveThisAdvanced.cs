@@ -84,6 +84,4 @@ public class moveThisAdvanced : MonoBehaviour
         // Applied on the local Y axis, so a rotated object falls along its own up direction.
         transform.Translate(new Vector3(0f, gravityAdd, 0f) * Time.deltaTime, Space.Self);
     }
-
-    public virtual void Main() {}
 }

@@ -21,6 +21,4 @@ public class rotateThis : MonoBehaviour
     /// </summary>
     public virtual void Update() =>
         transform.Rotate(new Vector3(rotationSpeedX, rotationSpeedY, rotationSpeedZ) * Time.deltaTime);
-
-    public virtual void Main() {}
 }

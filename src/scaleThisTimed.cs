@@ -15,8 +15,6 @@ public class scaleThisTimed : MonoBehaviour
     public float scaleDownTime;
     private float timer;
 
-    public scaleThisTimed() {}
-
     public virtual void Update()
     {
         timer += Time.deltaTime;
@@ -32,6 +30,4 @@ public class scaleThisTimed : MonoBehaviour
 
         transform.localScale = new Vector3(size, size, size);
     }
-
-    public virtual void Main() {}
 }
