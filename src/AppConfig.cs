@@ -24,9 +24,9 @@ public class AppConfig
             XmlResolver = null
         };
         var reader = System.Xml.XmlReader.Create(new System.IO.StringReader(xml), settings);
-        var x = xmlSerializer.Deserialize(reader) as AppConfig;
+        var parsed = xmlSerializer.Deserialize(reader) as AppConfig;
         // Copies every field from the parsed object into this one, keeping this instance.
-        UpdateForType(typeof(AppConfig), x, this);
+        UpdateForType(typeof(AppConfig), parsed, this);
     }
 
     public virtual string GetXML()

@@ -25,10 +25,10 @@ public class DialogConfig
             XmlResolver = null
         };
         var reader = System.Xml.XmlReader.Create(new System.IO.StringReader(xml), settings);
-        var x = xmlSerializer.Deserialize(reader) as DialogConfig;
+        var parsed = xmlSerializer.Deserialize(reader) as DialogConfig;
         // Copies every field from the parsed object into this one, so holders of this instance see
         // the new list.
-        UpdateForType(typeof(DialogConfig), x, this);
+        UpdateForType(typeof(DialogConfig), parsed, this);
     }
 
     public virtual string GetXML()

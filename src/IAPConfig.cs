@@ -24,9 +24,9 @@ public class IAPConfig
             XmlResolver = null
         };
         var reader = System.Xml.XmlReader.Create(new System.IO.StringReader(xml), settings);
-        var x = xmlSerializer.Deserialize(reader) as IAPConfig;
+        var parsed = xmlSerializer.Deserialize(reader) as IAPConfig;
         // Copies every field from the parsed object into this one, keeping this instance.
-        UpdateForType(typeof(IAPConfig), x, this);
+        UpdateForType(typeof(IAPConfig), parsed, this);
     }
 
     public virtual string GetXML()

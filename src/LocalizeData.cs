@@ -23,9 +23,9 @@ public class LocalizeData
             XmlResolver = null
         };
         var reader = System.Xml.XmlReader.Create(new System.IO.StringReader(xml), settings);
-        var x = xmlSerializer.Deserialize(reader) as LocalizeData;
+        var parsed = xmlSerializer.Deserialize(reader) as LocalizeData;
         // Copies every field from the parsed object into this one, keeping this instance.
-        UpdateForType(typeof(LocalizeData), x, this);
+        UpdateForType(typeof(LocalizeData), parsed, this);
     }
 
     public virtual string GetXML()

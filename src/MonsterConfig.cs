@@ -25,10 +25,10 @@ public class MonsterConfig
             XmlResolver = null
         };
         var reader = System.Xml.XmlReader.Create(new System.IO.StringReader(xml), settings);
-        var x = xmlSerializer.Deserialize(reader) as MonsterConfig;
+        var parsed = xmlSerializer.Deserialize(reader) as MonsterConfig;
         // Copies every field from the parsed object into this one, replacing monsterList while
         // keeping this instance.
-        UpdateForType(typeof(MonsterConfig), x, this);
+        UpdateForType(typeof(MonsterConfig), parsed, this);
     }
 
     public virtual string GetXML()

@@ -25,10 +25,10 @@ public class MonsterSkillConfig
             XmlResolver = null
         };
         var reader = System.Xml.XmlReader.Create(new System.IO.StringReader(xml), settings);
-        var x = xmlSerializer.Deserialize(reader) as MonsterSkillConfig;
+        var parsed = xmlSerializer.Deserialize(reader) as MonsterSkillConfig;
         // Copies every field from the parsed object into this one, replacing monsterSkillList
         // while keeping this instance.
-        UpdateForType(typeof(MonsterSkillConfig), x, this);
+        UpdateForType(typeof(MonsterSkillConfig), parsed, this);
     }
 
     public virtual string GetXML()

@@ -35,9 +35,9 @@ public class PlayerProfile
             XmlResolver = null
         };
         var reader = System.Xml.XmlReader.Create(new System.IO.StringReader(xml), settings);
-        var x = xmlSerializer.Deserialize(reader) as PlayerProfile;
+        var parsed = xmlSerializer.Deserialize(reader) as PlayerProfile;
         // Copies every field from the parsed object into this one, keeping this instance.
-        UpdateForType(typeof(PlayerProfile), x, this);
+        UpdateForType(typeof(PlayerProfile), parsed, this);
     }
 
     public virtual string GetXML()

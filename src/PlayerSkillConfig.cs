@@ -25,9 +25,9 @@ public class PlayerSkillConfig
             XmlResolver = null
         };
         var reader = System.Xml.XmlReader.Create(new System.IO.StringReader(xml), settings);
-        var x = xmlSerializer.Deserialize(reader) as PlayerSkillConfig;
+        var parsed = xmlSerializer.Deserialize(reader) as PlayerSkillConfig;
         // Copies every field from the parsed object into this one, replacing playerSkillList.
-        UpdateForType(typeof(PlayerSkillConfig), x, this);
+        UpdateForType(typeof(PlayerSkillConfig), parsed, this);
     }
 
     public virtual string GetXML()
@@ -55,10 +55,10 @@ public class PlayerSkillConfig
     /// </summary>
     public virtual string GetSkillType(int id)
     {
-        foreach (var player in playerSkillList)
+        foreach (var skill in playerSkillList)
         {
-            if (player.ID == id)
-                return player.Type;
+            if (skill.ID == id)
+                return skill.Type;
         }
 
         return "null";

@@ -23,9 +23,9 @@ public class ShareConfig
             XmlResolver = null
         };
         var reader = System.Xml.XmlReader.Create(new System.IO.StringReader(xml), settings);
-        var x = xmlSerializer.Deserialize(reader) as ShareConfig;
+        var parsed = xmlSerializer.Deserialize(reader) as ShareConfig;
         // Copies every field from the parsed object into this one, keeping this instance.
-        UpdateForType(typeof(ShareConfig), x, this);
+        UpdateForType(typeof(ShareConfig), parsed, this);
     }
 
     public virtual string GetXML()

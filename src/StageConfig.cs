@@ -25,10 +25,10 @@ public class StageConfig
             XmlResolver = null
         };
         var reader = System.Xml.XmlReader.Create(new System.IO.StringReader(xml), settings);
-        var x = xmlSerializer.Deserialize(reader) as StageConfig;
+        var parsed = xmlSerializer.Deserialize(reader) as StageConfig;
         // Copies every field from the parsed object into this one, replacing stageList while
         // keeping this instance.
-        UpdateForType(typeof(StageConfig), x, this);
+        UpdateForType(typeof(StageConfig), parsed, this);
     }
 
     public virtual string GetXML()
