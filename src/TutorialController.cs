@@ -42,7 +42,7 @@ public class TutorialController : MonoBehaviour {
 		black = (AlphaBlack)GameObject.Find("TextureBlack").GetComponent(typeof(AlphaBlack));
 		black.StartFade();
 		StartCoroutine(StartAnimat());
-		tutorLabel.text = TutorialText(1);
+		tutorLabel.text = TutorialText(firstPage);
 		monAnimator.enabled = false;
 		monDieAnimator.enabled = false;
 		currentPage = firstPage;

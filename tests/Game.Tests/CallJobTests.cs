@@ -8,8 +8,8 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// Jobs 15 to 22, which no scene calls: each through its public call, as the game's managers
-    /// stand after boot.
+    /// The managers' work that no scene calls (profile, cloud, rewards, push, Facebook, sharing,
+    /// leaderboard, text): each through its public call, as the game's managers stand after boot.
     /// </summary>
     public class CallJobTests : Play
     {
